@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the PrivilegeItemUI behaviour unchanged.
+/// </summary>
+public class DiscountItemUI : PrivilegeItemUI {
+}

@@ -1,0 +1,8 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Has no members.
+/// </summary>
+public class Fishes {
+}

@@ -1,0 +1,9 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Uses the PrivilegeItemUI behaviour unchanged.
+/// </summary>
+public class InCreaseEarnItemUI : PrivilegeItemUI {
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using Doozy.Engine.UI;
+using Doozy.Engine;
+using DDebug;
+
+public class PopupUnlockNewThings : MonoBehaviour {
+	[SerializeField] UnlockNewContentUI m_prefab;
+	[SerializeField] Transform parent;
+    public void Initialize(LevelRwdItemData data) {
+		// One entry is added per reward. Earlier entries are not cleared, so calling this twice on
+		// the same popup shows duplicates.
+		for (int i = 0; i < data.LvRwdInfoList.Count; i++) {
+			var c = Instantiate (m_prefab, parent);
+			c.gameObject.SetActive (true);
+			c.Initialize (data.LvRwdInfoList[i]);
+		}
+    }
+ }
