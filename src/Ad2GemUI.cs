@@ -3,7 +3,6 @@ using Doozy.Engine.UI;
 using Doozy.Engine;
 using Keiwando.BigInteger;
 using Doozy.Engine.Progress;
-using DDebug;
 using UnityEngine.Events;
 
 public class Ad2GemUI : MonoBehaviour {

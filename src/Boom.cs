@@ -1,4 +1,3 @@
-using IxneRex;
 using UnityEngine;
 
 public class Boom : MonoBehaviour

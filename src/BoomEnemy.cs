@@ -1,4 +1,3 @@
-using Debuger;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;

@@ -6,4 +6,8 @@ public class Context
     public static bool RecentlyLoseGame = false;
 
     public static bool RecentlyUsePartner = false;
+
+    public static bool showGetNewCraftState = false;
+
+    public static int curPlayingChallengeLevel = 0;
 }

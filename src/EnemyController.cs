@@ -455,7 +455,7 @@ public class Enemy : MonoBehaviour
         }
 
         float _dropChance = PowerDropChance;
-        if (GameDontDestroy.instance.CurrentMode == GameModeType.NormalMode)
+        if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             // In normal mode the global drop rate replaces the per-enemy chance.
             _dropChance = FormulaVariable.instance.NormalLevelDropPower;
@@ -486,7 +486,7 @@ public class Enemy : MonoBehaviour
         DropCoin(CoinDropCount);
 
         float _dropChance = PowerDropChance;
-        if (GameDontDestroy.instance.CurrentMode == GameModeType.NormalMode)
+        if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             _dropChance = FormulaVariable.instance.NormalLevelDropPower;
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Doozy.Engine.UI;
 using Doozy.Engine;
-using DDebug;
 using Doozy.Engine.Progress;
 using Keiwando.BigInteger;
 

@@ -44,7 +44,7 @@ public class GameDontDestroy : MonoBehaviour
 
     private void Start()
     {
-        Mediation.Init("MediationConfiguration");
+        Mediation.Init("MediationConfiguration", null);
         GameNotify.Init();
         RemoteSettingHandler.Init();
         // TimeValidator must be initialised before CheckIfNewDay, which reads the real time.

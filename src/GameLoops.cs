@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Tutorial;
 using MergeAirCraft;
 using Doozy.Engine.Nody.Models;
 /// <summary>

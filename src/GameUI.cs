@@ -74,7 +74,7 @@ public class GameUI : MonoBehaviour {
 
         // The power bar only appears from level 3, matching the skill panel limit in PauseUI.
         powerProgress.gameObject.SetActive(GameController.Instance.level >= 3);
-        if (GameDontDestroy.instance.CurrentMode == GameMode.NormalMode)
+        if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             normalUI.SetActive(true);
             SetLevel(GameController.Instance.level);
@@ -156,7 +156,7 @@ public class GameUI : MonoBehaviour {
     public void ShowGameOver(bool isSuccess) {
         if (isSuccess)
         {
-            if (GameDontDestroy.instance.CurrentMode == GameMode.NormalMode)//当前模式为普通关
+            if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)//当前模式为普通关
             {
                 gamePassLevel.SetActive(true);
                 gamePassLevel.GetComponent<GamePassLevelUI>().Show(isSuccess);
@@ -173,7 +173,7 @@ public class GameUI : MonoBehaviour {
         }
         else
         {
-            if (GameDontDestroy.instance.CurrentMode == GameMode.NormalMode)//当前模式为普通关
+            if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)//当前模式为普通关
             {
                 gameover.SetActive(true);
                 gameover.GetComponent<GameOverUI>().Show();
@@ -222,13 +222,11 @@ public class GameUI : MonoBehaviour {
         }
 
         prebossIcon.gameObject.SetActive(true);
-        // The next level's icon is the boss sprite when level + 1 is a multiple of 5; both
-        // branches test that same condition, so the wave sprite is never chosen here.
         if ((level + 1) % 5 == 0)
         {
             prebossIcon.sprite = bossSprite;
         }
-        else if ((level + 1) % 5 == 0)
+        else if ((level + 1) % 5 == 3)
         {
             prebossIcon.sprite = waveSprite;
         }

@@ -2,7 +2,6 @@ using Doozy.Engine.UI;
 using UnityEngine;
 
 using I2.Loc;
-using DDebug;
 using Doozy.Engine;
 using Doozy.Engine.Progress;
 using Keiwando.BigInteger;

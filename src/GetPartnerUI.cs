@@ -1,7 +1,6 @@
 using UnityEngine;
 using Doozy.Engine.UI;
 using Doozy.Engine;
-using DDebug;
 using Keiwando.BigInteger;
 using Doozy.Engine.Progress;
 using System;

@@ -98,7 +98,7 @@ public class KitSpawner : MonoBehaviour
             spawnRandom = new System.Random(SaveData.CurrentSpecialLevelRandomSeed);
             selectedLevel = GameDontDestroy.instance.SpecialLevelsIndex[SaveData.PlayerData.CurSpecialLevel];
         }
-        else if (GameDontDestroy.instance.CurrentMode == GameMode.Classical)
+        else if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
 
         }
@@ -115,7 +115,7 @@ public class KitSpawner : MonoBehaviour
     public void UpdateSpawn(float _deltaTime)
     {
         float deltaTime = _deltaTime;
-        if (GameDontDestroy.instance.CurrentMode == GameMode.Classical)
+        if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             UpdateNormal(deltaTime);
 
@@ -336,7 +336,7 @@ public class KitSpawner : MonoBehaviour
 
                 readyTimer = 2.5f;
 
-                if (GameDontDestroy.instance.CurrentMode == GameMode.Classical)
+                if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
                 {
 
                 }
@@ -348,7 +348,7 @@ public class KitSpawner : MonoBehaviour
                 break;
 
             case SpawnState.Spawn_Delay:
-                if (GameDontDestroy.instance.CurrentMode == GameMode.Classical)
+                if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
                 {
                     nextDelayTimer = 3;
                     UIPopup.GetPopup("BossWarning").Show();
@@ -742,7 +742,7 @@ public class KitSpawner : MonoBehaviour
         // In classical mode after level 5, about 1.5% of center spawns also drop a coin formation.
         if (Helper.RandomRange(0f, 100f) < 1.5f
             && SaveData.PlayerData.CurPlayingLevel > 5
-            && GameDontDestroy.instance.CurrentMode == GameMode.Classical)
+            && GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             angle = (float)spawnRandom.Next(0, 360);
             var _co = KitController.Instance.coinEnemyKit;

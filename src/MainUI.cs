@@ -3,7 +3,6 @@ using Doozy.Engine.Nody;
 using Doozy.Engine.UI;
 using I2.Loc;
 using MergeAirCraft;
-using Served.Addon.EventTracking;
 using Spine.Unity;
 using System;
 using System.Collections;
@@ -439,7 +438,7 @@ public class MainUI : MonoBehaviour
         }
         // The int is cast straight to GameMode, so the button argument must match the enum values.
         GameDontDestroy.instance.CurrentMode = (GameMode)_mode;
-        if (GameDontDestroy.instance.CurrentMode == GameMode.normal)
+        if (GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             EventPush.PushEventWithLabel("Click_StartGame", SaveData.PlayerData.CurPlayingLevel.ToString());
             SaveData.ClickStartGame++;

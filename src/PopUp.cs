@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine.Unity;
-using DDebug;
 using Doozy.Engine;
 using Doozy.Engine.UI;
 using UnityEngine.Events;

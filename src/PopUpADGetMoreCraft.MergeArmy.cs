@@ -1,6 +1,5 @@
 using Doozy.Engine.UI;
 using UnityEngine;
-using DDebug;
 using Doozy.Engine;
 using Keiwando.BigInteger;
 using Doozy.Engine.Progress;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Doozy.Engine.UI;
 using Doozy.Engine;
-using DDebug;
 
 public class PopupUnlockNewThings : MonoBehaviour {
 	[SerializeField] UnlockNewContentUI m_prefab;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Doozy.Engine.UI;
 using Doozy.Engine;
-using DDebug;
 using Doozy.Engine.Progress;
 
 public class BreakRecordsUI : MonoBehaviour

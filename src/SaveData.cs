@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Gley.UrbanSystem.Internal;
 using Keiwando.BigInteger;
 using MergeAirCraft;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Playables;
 
 /// <summary>
 /// Static wrapper over PlayerPrefs. Every property reads or writes the store on each access, and a

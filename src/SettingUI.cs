@@ -1,4 +1,3 @@
-using big.math;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Galnero.AttributeMachine;
 using DG.Tweening;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Doozy.Engine.UI;
 using Doozy.Engine;
-using DDebug;
 using Doozy.Engine.Progress;
 
 public class SignInUI : MonoBehaviour {

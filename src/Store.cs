@@ -111,7 +111,7 @@ public class Store : MonoBehaviour
         // aquarium is unlocked.
         foreach (var item in PrivilegeItemList)
         {
-            if (item.fishSellType == FishType.Coin)
+            if (item.fishSellType == SellType.Coin)
             {
                 if (SaveData.PlayerData.CoinBigInteger >= item.PriceBigInteger()
                     && !item.IsLocked() && item.sellTimes < item.MaxCount)
@@ -524,7 +524,7 @@ public class Store : MonoBehaviour
         }
         else
         {
-            latestDropLevel = GridManager.Instance.DropBox(new Content { level = _level, type = ContentType.StorePackage });
+            latestDropLevel = GridManager.Instance.DropBox(new Content { level = _level, type = ContentType.StorePackage }, 0);
         }
         LastestDropIndexLvUp = latestDropLevel;
         // Counts deliveries toward the 5-delivery condition in IfLevelsUp. The counter is static

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using CustomizeScrollView;
 using System.Collections.Generic;
 using System.Collections;
 

@@ -1,6 +1,5 @@
 using Doozy.Engine.UI;
 using UnityEngine;
-using Utilities;
 
 public class TutUI : MonoBehaviour
 {

@@ -1,5 +1,3 @@
-using Farm.Multiple_Module.CodeScripts.MultiThread;
-using GameWorker;
 using UnityEngine;
 
 public class UICanvasLayerOrder : MonoBehaviour

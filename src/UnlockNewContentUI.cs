@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Doozy.Engine.UI;
 using Doozy.Engine;
-using DDebug;
 
 public class UnlockNewContentUI:MonoBehaviour{
 	[SerializeField] Image bg, icon;

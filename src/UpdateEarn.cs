@@ -1,10 +1,7 @@
 #pragma warning disable 660,661
 
-using Code;
 using Doozy.Engine.UI;
-using Farm.Multiple_Module.CodeScripts.MultiThread;
 using Keiwando.BigInteger;
-using ModestTree;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

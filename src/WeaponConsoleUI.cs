@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Galnero.AttributeMachine;
 using Doozy.Engine;
 using Doozy.Engine.UI;
 using UnityEngine;

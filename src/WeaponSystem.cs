@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Code;
-using Code.Application;
 using I2.Loc;
 using Keiwando.BigInteger;
-using PlayFab.GroupsModels;
 using UnityEngine;
 
 /// <summary>

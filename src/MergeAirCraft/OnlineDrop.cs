@@ -36,7 +36,7 @@ namespace MergeAirCraft
         {
             switch (_type)
             {
-                case PackageType.StoreDiscount:
+                case PackageType.IncreaseEarn:
                     // Adds a 60-second DoubleTimes buffer instead of dropping aircraft.
                     BufferManager.Instance.AddBuffer(BufferType.DoubleTimes, 0, new TimeSpan(0, 0, 60).TotalSeconds);
                     break;

@@ -1,0 +1,17 @@
+// Stand-in for Unity's UnityEngine.UI.Image (keeps sprite and fill; nothing is drawn).
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private float m_FillAmount = 1f;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+
+        // Sprites here carry no pixels, so there is no native size to take: the rect keeps its size.
+        public void SetNativeSize()
+        {
+        }
+    }
+}

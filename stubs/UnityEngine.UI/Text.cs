@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.UI.Text (keeps the text and its look; nothing is drawn).
+namespace UnityEngine.UI
+{
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = string.Empty;
+        [SerializeField] private int m_FontSize = 14;
+
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+    }
+}
