@@ -47,7 +47,22 @@ public class EnemyController : MonoBehaviour
                 activeEnemies.RemoveAt(i);
                 ObjectPoolMgr.Instance.Recycle(enemy.gameObject);
             }
+            else if (enemy.IsNotDead())
+            {
+                KeepInBounds(enemy);
+            }
         }
+    }
+
+    /// <summary>
+    /// The walls around the field are solid: an enemy's body stays inside GameBounds. Touching a
+    /// wall turns it through the contact message (Enemy.OnCollisionEnter2D).
+    /// </summary>
+    private void KeepInBounds(Enemy _enemy)
+    {
+        Rect bounds = GameController.Instance.GameBounds;
+        float r = _enemy.Radius;
+        _enemy.position = Helper.InToBox(_enemy.position, new Rect(bounds.xMin + r, bounds.yMin + r, bounds.width - r * 2, bounds.height - r * 2));
     }
 
     /// <summary>

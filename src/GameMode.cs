@@ -1,3 +1,6 @@
+/// <summary>
+/// Normal levels or the daily challenge; MainUI casts its button's int to it.
+/// </summary>
 public enum GameMode
 {
     Normal = 0,

@@ -2,6 +2,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 
 public static class GameRun
 {
@@ -26,8 +27,45 @@ public static class GameRun
         return output + error.Result;
     }
 
-    public static string NewPrefs()
+    // A save file holding these ints and strings, e.g. Prefs("FIRST_ENTER_GAME", 1) for a player who
+    // has played the first level and starts in the merge scene.
+    public static string Prefs(params object[] keyValues)
     {
-        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+        var ints = new JsonObject();
+        var strings = new JsonObject();
+        for (int i = 0; i < keyValues.Length; i += 2)
+        {
+            if (keyValues[i + 1] is int n)
+                ints[(string)keyValues[i]] = n;
+            else
+                strings[(string)keyValues[i]] = keyValues[i + 1].ToString();
+        }
+        string path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(path, new JsonObject { ["ints"] = ints, ["floats"] = new JsonObject(), ["strings"] = strings }.ToJsonString());
+        return path;
+    }
+
+    public static string Pref(string prefs, string key)
+    {
+        var all = JsonNode.Parse(File.ReadAllText(prefs));
+        foreach (string kind in new[] { "ints", "floats", "strings" })
+        {
+            if (all[kind]?[key] is JsonNode value)
+                return value.ToString();
+        }
+        return null;
+    }
+
+    // The text that `show` printed last for the object path ending in name.
+    public static string Shown(string output, string name)
+    {
+        string found = null;
+        foreach (string line in output.Split('\n'))
+        {
+            int colon = line.IndexOf(": ");
+            if (colon > 0 && (line.Substring(0, colon) == name || line.Substring(0, colon).EndsWith("/" + name)))
+                found = line.Substring(colon + 2).Trim();
+        }
+        return found;
     }
 }

@@ -20,7 +20,9 @@ internal static class XSSdkServer
 
     // Red envelopes handed out and not yet claimed (the board clears its own at each start).
     static readonly Dictionary<string, JsonData> issued = new Dictionary<string, JsonData>();
-    static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
+    // Pending delayed answers (reward videos, result popups): seconds left and the action.
+    class Timer { public float Left; public Action Done; }
+    static readonly List<Timer> timers = new List<Timer>();
     static readonly Action<float> tick = Tick;
 
     /// <summary>Seconds of game time the SDK has seen, over all runs.</summary>
@@ -37,17 +39,17 @@ internal static class XSSdkServer
 
     static void Tick(float dt)
     {
-        float now = PlayerPrefs.GetFloat(P + "clock", 0f) + dt;
-        PlayerPrefs.SetFloat(P + "clock", now);
-        var due = timers.FindAll(t => t.Key <= now);
-        timers.RemoveAll(t => t.Key <= now);
-        foreach (var t in due)
-            t.Value();
+        PlayerPrefs.SetFloat(P + "clock", PlayerPrefs.GetFloat(P + "clock", 0f) + dt);
+        timers.ForEach(t => t.Left -= dt);
+        var due = timers.FindAll(t => t.Left <= 0f);
+        timers.RemoveAll(t => t.Left <= 0f);
+        due.ForEach(t => t.Done());
     }
 
     public static void After(float seconds, Action action)
     {
-        timers.Add(new KeyValuePair<float, Action>(Clock + seconds, action));
+        Hook();
+        timers.Add(new Timer { Left = seconds, Done = action });
     }
 
     static int Get(string key, int def = 0) { return PlayerPrefs.GetInt(P + key, def); }

@@ -90,12 +90,7 @@ namespace UnityStandIn
                 throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
-            {
-                var asset = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, asset, null);
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
+                throw new ArgumentException("Only objects and components are instantiated here: " + original);
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root;
             Player.suspend++;
@@ -172,7 +167,7 @@ namespace UnityStandIn
                 case null:
                     return null;
                 case Object o:
-                    return map != null && map.TryGetValue(o, out object m) ? m : o;
+                    return map.TryGetValue(o, out object m) ? m : o;
                 case UnityEventBase e:
                     return e.CloneEvent();
                 case Array a:
@@ -194,7 +189,7 @@ namespace UnityStandIn
             object clone = t.IsValueType ? v : typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
             for (Type b = t; b != null && b != typeof(object) && b != typeof(ValueType); b = b.BaseType)
                 foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(clone, Remap(f.GetValue(clone), map, depth + 1));
+                    f.SetValue(clone, f.GetValue(clone) is Delegate ? null : Remap(f.GetValue(clone), map, depth + 1));
             return clone;
         }
     }

@@ -290,13 +290,15 @@ namespace UnityStandIn
         // looked for in context's hierarchy first, then among active objects).
         internal static string Call(object target, string method, object[] args, GameObject context = null)
         {
+            // Parameters left out take their default values.
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                .Where(x => x.Name == method && x.GetParameters().Length >= args.Length && x.GetParameters().Skip(args.Length).All(p => p.IsOptional))
+                .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
             if (m == null)
                 return Fail("No method " + target.GetType().Name + "." + method + " with " + args.Length + " argument(s)");
             try
             {
-                object[] values = m.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType, context)).ToArray();
+                object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Arg(args[i], p.ParameterType, context) : p.DefaultValue).ToArray();
                 m.Invoke(target, values);
                 return null;
             }

@@ -262,7 +262,13 @@ namespace UnityStandIn
             if (c == null)
                 Debug.LogError("No component for " + call + " of " + owner.name);
             else
-                Player.Call(c, target.Substring(dot + 1), args, owner.gameObject);
+            {
+                // A method without parameters ignores the event's own arguments.
+                string method = target.Substring(dot + 1);
+                if (colon < 0 && !c.GetType().GetMethods().Any(m => m.Name == method && m.GetParameters().Length >= args.Length && args.Length > 0))
+                    args = new object[0];
+                Player.Call(c, method, args, owner.gameObject);
+            }
         }
 
         private sealed class Build
