@@ -223,7 +223,7 @@ public class DrawLottery : MonoBehaviour
                 }
             }
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[5],I2.Loc.LocalizationManager.GetTranslation("info_kongtouqianting"),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[5],string.Format(I2.Loc.LocalizationManager.GetTranslation("info_kongtouqianting"), FormulaVariable.instance.OnlineDropRwdCraftAmount),ac);
     }
 
     void _150SecondsAccelerate()

@@ -34,12 +34,14 @@ public class SettingUI : MonoBehaviour
     private void LoadData()
     {
         gameSound = SaveData.GameVolume;
+        effectSound = SaveData.EffectVolume;
         language = SaveData.PlayerData.Language;
     }
 
     private void Save()
     {
         SaveData.GameVolume = gameSound;
+        SaveData.EffectVolume = effectSound;
         SaveData.PlayerData.Language = language;
         if (LocalizationManager.HasLanguage(language)) { 
             LocalizationManager.CurrentLanguage = language;

@@ -37,6 +37,8 @@ namespace FancyScrollView
             while (pool.Count < itemsSource.Count)
             {
                 var cell = Instantiate(CellPrefab, parent).GetComponent<FancyScrollViewCell<TItemData, TContext>>();
+                // Named by item index (CraftCell5 = the sixth item) so a typed `press` can pick one row.
+                cell.name = CellPrefab.name + pool.Count;
                 cell.Context = Context;
                 cell.gameObject.SetActive(false);
                 pool.Add(cell);
