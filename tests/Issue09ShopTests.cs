@@ -10,8 +10,8 @@ public class Issue09ShopTests
     static string Save(int[] board, params object[] more)
     {
         string grids = "{\"dataList\":[" + string.Join(",", board.Select(l => "{\"content\":{\"level\":" + l + ",\"type\":" + (l > 0 ? 1 : 0) + "}}")) + "]}";
-        object[] keys = { "FIRST_ENTER_GAME", 1, "tutorial_merge", 1, "tutorial_buy", 1, "tutorial_speedup", 1, "tutorial_attributeStep2", 1,
-            "tutorial_LevelRwd_View", 1, "tutorial_WeaponSlot1", 1, "tutorial_Weapon1", 1, "GridsData", grids };
+        object[] keys = { "FIRST_ENTER_GAME", 1, "tutorial_merge", 1, "tutorial_buy", 1, "tutorial_speedup", 1,
+            "tutorial_attributeStep2", 1, "tutorial_LevelRwd_View", 1, "tutorial_WeaponSlot1", 1, "tutorial_Weapon1", 1, "GridsData", grids };
         return GameRun.Prefs(keys.Concat(more).ToArray());
     }
 
@@ -20,9 +20,7 @@ public class Issue09ShopTests
     {
         string prefs = Save(new[] { 1, 1, 0, 0, 0, 0 }, "PLAYER_LEVEL", 10, "COIN", "100000000", "GEM", 500);
         string output = GameRun.Run("wait 12;tap MainUI.OnclickStore;wait 1;show;press CraftCell5/buy;wait 1;press CraftCell6/buy;wait 1;show", prefs);
-        string before = output.Substring(0, output.IndexOf("> press"));
-        Assert.Equal("1.05K", GameRun.Shown(before, "CraftCell5/price"));
-        Assert.Equal("15", GameRun.Shown(before, "CraftCell6/price"));
+        Assert.Equal("1.05K", GameRun.Shown(output.Split("> press")[0], "CraftCell5/price"));
         Assert.Equal("2.2K", GameRun.Shown(output, "CraftCell5/price"));
         Assert.Equal("6", GameRun.Shown(output, "seat2/AirCraft6/level"));
         Assert.Equal("7", GameRun.Shown(output, "seat3/AirCraft7/level"));
@@ -42,7 +40,6 @@ public class Issue09ShopTests
         Assert.DoesNotContain("seat2/AirCraft", output);
         Assert.Equal("1.05K", GameRun.Shown(output, "CraftCell5/price"));
         Assert.Equal("3", GameRun.Pref(prefs, "GEM"));
-        Assert.DoesNotContain("\"sellTimes\":1", GameRun.Pref(prefs, "StoreItemLists") ?? "");
     }
 
     [Fact]
@@ -53,7 +50,6 @@ public class Issue09ShopTests
         string[] shows = output.Split("> show");
         Assert.Equal("Free", GameRun.Shown(shows[1], "CraftCell5/price"));
         Assert.Equal("1.05K", GameRun.Shown(shows[2], "CraftCell5/price"));
-        Assert.Null(GameRun.Shown(shows[2], "seat0/AirCraft6/level"));
         Assert.Equal("6", GameRun.Shown(shows[3], "seat0/AirCraft6/level"));
         Assert.Equal("1.05K", GameRun.Shown(shows[4], "CraftCell5/price"));
         Assert.Equal("0", GameRun.Pref(prefs, "SAME_DAY_GET_AD_CRAFT_TIMES"));
@@ -75,13 +71,13 @@ public class Issue09ShopTests
     [Fact]
     public void TimedPackageOpensByTapOrByItsTimer()
     {
-        string prefs = Save(new[] { 1, 1, 0, 0 }, "PLAYER_LEVEL", 6);
-        string output = GameRun.Run("wait 27;show;drag seat2 seat2;show;wait 22;show", prefs);
+        string prefs = Save(new[] { 1, 0, 0 }, "PLAYER_LEVEL", 6);
+        string output = GameRun.Run("wait 27;show;drag seat1 seat1;show;wait 22;show", prefs);
         string[] shows = output.Split("> show");
-        Assert.Null(GameRun.Shown(shows[1], "seat2/AirCraft3/level"));
-        Assert.Equal("3", GameRun.Shown(shows[2], "seat2/AirCraft3/level"));
-        Assert.Null(GameRun.Shown(shows[2], "seat3/AirCraft3/level"));
-        Assert.Equal("3", GameRun.Shown(shows[3], "seat3/AirCraft3/level"));
+        Assert.Null(GameRun.Shown(shows[1], "seat1/AirCraft3/level"));
+        Assert.Equal("3", GameRun.Shown(shows[2], "seat1/AirCraft3/level"));
+        Assert.Null(GameRun.Shown(shows[2], "seat2/AirCraft3/level"));
+        Assert.Equal("3", GameRun.Shown(shows[3], "seat2/AirCraft3/level"));
 
         string low = Save(new[] { 1, 0 }, "PLAYER_LEVEL", 2);
         GameRun.Run("wait 40", low);

@@ -92,7 +92,7 @@ public class Issue10DailyTests
         string first = GameRun.Run("wait 12;tap MainUI.OnClick_SignIn;wait 0.2;show;press ButtonDouble;wait 8;press Day1;press Day2;wait 4;show", prefs);
         Assert.Equal("x30", GameRun.Shown(first, "SignIn/Day2/num"));
         Assert.Equal("40", GameRun.Shown(first, "PlayerAssets/diamond"));
-        string again = GameRun.Run("wait 12;tap MainUI.OnClick_SignIn;wait 0.2;press ButtonDouble;press Day2;wait 4", prefs);
+        string again = GameRun.Run("wait 12;tap MainUI.OnClick_SignIn;wait 0.2;press ButtonDouble;press ButtonClaim;press Day2;wait 4", prefs);
         Assert.Contains("Error: No active button ButtonDouble", again);
         Assert.Equal("40", GameRun.Pref(prefs, "GEM"));
 

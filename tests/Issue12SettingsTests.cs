@@ -123,7 +123,9 @@ public class Issue12SettingsTests
     [Fact]
     public void PassedLevelIsReportedAndShownOnTheLeaderboard()
     {
-        string output = GameRun.Run("wait 14;tap GameController.GameOver true;wait 6;press ButtonClaim;wait 14;press ButtonLeaderBoard");
+        string prefs = GameRun.Prefs();
+        string output = GameRun.Run("wait 14;tap GameController.GameOver true;wait 6;press ButtonClaim;wait 14;press ButtonLeaderBoard", prefs);
+        Assert.Equal("1", GameRun.Pref(prefs, "tutorial_firstgame"));
         Assert.Contains("GameCenter report leaderboard_level 2: True", output);
         Assert.Contains("Leaderboard: [leaderboard_level, 2]", output);
     }
