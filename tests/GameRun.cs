@@ -4,6 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Text.Json.Nodes;
 
+// Each test runs the start as its own process; one at a time, so that a run's game time is not raced by the others.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 public static class GameRun
 {
     // A fresh save unless prefs names the save file of an earlier run.
@@ -54,6 +57,14 @@ public static class GameRun
                 return value.ToString();
         }
         return null;
+    }
+
+    // Changes one saved string between runs, e.g. a time stamp set back.
+    public static void SetPref(string prefs, string key, string value)
+    {
+        var all = JsonNode.Parse(File.ReadAllText(prefs));
+        all["strings"][key] = value;
+        File.WriteAllText(prefs, all.ToJsonString());
     }
 
     // The text that `show` printed last for the object path ending in name.

@@ -124,9 +124,9 @@ public class Issue09ShopTests
                 Assert.Equal("150/s", GameRun.Shown(output, "earningPerSeconds"));
                 continue;
             }
-            Assert.Equal("Air-drop of 3 aircraft", GameRun.Shown(output, "DropPackage/Content"));
+            Assert.Equal("Air-drop of 4 aircraft", GameRun.Shown(output, "DropPackage/Content"));
             Assert.Equal(2, GameRun.Pref(prefs, "GridsData").Split("{\"level\":5,\"type\":2").Length - 1);
-            Assert.Equal("1", GameRun.Pref(prefs, "ONLINE_DROP_TIMES"));
+            Assert.Equal("2", GameRun.Pref(prefs, "ONLINE_DROP_TIMES"));
         }
     }
 

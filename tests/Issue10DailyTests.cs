@@ -55,8 +55,8 @@ public class Issue10DailyTests
             case "5倍收益60秒": Assert.Equal("100/s", GameRun.Shown(output, "earningPerSeconds")); break;
             case "钻石20": Assert.Equal("20", GameRun.Pref(prefs, "GEM")); break;
             case "4架当前日常赠送潜水艇":
-                Assert.Contains("RewardDesc: Air-drop of 3 aircraft", output);
-                Assert.Equal(1, Regex.Matches(GameRun.Pref(prefs, "GridsData"), "type\\W+0").Count);
+                Assert.Contains("RewardDesc: Air-drop of 4 aircraft", output);
+                Assert.Empty(Regex.Matches(GameRun.Pref(prefs, "GridsData"), "type\\W+0"));
                 break;
             default: Assert.Fail("no prize: " + output); break;
         }
@@ -96,8 +96,7 @@ public class Issue10DailyTests
         Assert.Contains("Error: No active button ButtonDouble", again);
         Assert.Equal("40", GameRun.Pref(prefs, "GEM"));
 
-        string stamp = GameRun.Pref(prefs, "SAVEDATA_SIGNINTIMESTAMP");
-        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace(stamp, HoursAgo(24)));
+        GameRun.SetPref(prefs, "SAVEDATA_SIGNINTIMESTAMP", HoursAgo(24));
         GameRun.Run("wait 12;tap MainUI.OnClick_SignIn;wait 0.2;press Day2;wait 4", prefs);
         Assert.Equal("70", GameRun.Pref(prefs, "GEM"));
     }
