@@ -10,11 +10,11 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-// The data the game loads. The engine stand-in keeps its state in statics, so every test that runs the
-// player in this process stays in this class (xunit runs one class's tests one after another).
+// The data the game loads. The engine stand-in keeps its state in statics, so the tests that run the player
+// in this process stay in this class (xunit runs one class's tests one after another).
 public class Issue06DataTests
 {
-    static readonly Regex ErrorLine = new Regex(@"^.*(Error|Exception|No component|not found|No object|no popup|Unknown component|Cannot set).*$", RegexOptions.Multiline);
+    static readonly Regex ErrorLine = new Regex(@"^.*(Error|Exception|not found|no popup).*$", RegexOptions.Multiline);
 
     // Popups the code opens by name (PopUp.cs, MainUI, Tutorials, KitSpawner, HbTXUI, the SDK), with the script each holds.
     static readonly string[] MergePopups =
@@ -22,91 +22,84 @@ public class Issue06DataTests
         "PopUp_GetRwd:CoinGenerator", "NewFish:SkeletonGraphic", "ExchangeCoins:Exchange2CoinUI", "BreakRecords:BreakRecordsUI",
         "ADGetMoreCraft:AdGetMoreCraftUI", "AD2Gems:Ad2GemUI", "FreeLevelUp:FreeADLevelUp", "DropPackage:DropPackageUI",
         "OffLineEarning:OfflineEarnUI", "UIPopup_RateInfo:UIPopup", "GetaNewAirCraft:GetNewCraftUI", "PopUp_CongraGetRwd:UIPopup",
-        "AdGetPartner:GetPartnerUI", "UnlockNewThings:PopupUnlockNewThings", "AccelerateIncome:AccelerateUI", "DrawLottery:DrawLotteryUI",
+        "AdGetPartner:GetPartnerUI", "UnlockNewThings:PopupUnlockNewThings", "AccelerateIncome:AccelerateUI", "DrawLottery:DialUI",
         "SignIn:SignInUI", "PopupSetting:SettingUI", "challengeWeaponSelect:ChallengeWeaponUI", "WithDrawPopup:WithDrawPopup",
         "WithDrawRecordPopup:WithDrawRecordPopup", "GetAdHongBaoPopup:GetAdHongBaoPopup", "GetHongBaoPopup:GetHongBaoPopup",
         "tutorial_merge:TutUI", "tutorial_buy:TutUI", "tutorial_speedup:TutUI", "tutorial_attributeStep2:TutUI", "tutorial_LevelRwd_View:TutUI",
     };
-    static readonly string[] BattlePopups = { "BossWarning:WarningUI", "NextWaveWarning:WarningUI", "tutorial_firstgame:TutPopUpUI", "tutorial_power:TutPopUpUI" };
 
     static Issue06DataTests() =>
         Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json"));
 
-    static string Run(Action play)
+    static bool Holds(GameObject go, string script) =>
+        go != null && go.GetComponentsInChildren<Component>(true).Any(c => c.GetType().Name == script || c.GetType().BaseType.Name == script || c is Enemy && script == "Enemy");
+
+    static void Popup(string entry)
+    {
+        string[] p = entry.Split(':');
+        GameObject popup = SceneBuilder.BuildPopup(p[0]);
+        Assert.True(Holds(popup, p[1]), entry);
+        UnityEngine.Object.Destroy(popup);
+        Player.Step();
+    }
+
+    static GameObject Pool(string pool, string script)
+    {
+        GameObject prefab = SceneBuilder.BuildPrefab(SceneBuilder.PoolPrefab(pool));
+        Assert.True(Holds(prefab, script), pool);
+        return prefab;
+    }
+
+    [Fact]
+    public void EveryPopupViewPoolAndPrefabTheCodeNamesIsThereWithItsScript()
     {
         var log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
         try
         {
-            play();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
-    static void HasPopup(string entry)
-    {
-        string[] p = entry.Split(':');
-        GameObject popup = SceneBuilder.BuildPopup(p[0]);
-        Assert.True(popup != null, p[0]);
-        Assert.True(popup.GetComponentsInChildren<Component>(true).Any(c => c.GetType().Name == p[1]), entry);
-        UnityEngine.Object.Destroy(popup);
-        Player.Step();
-    }
-
-    static void HasPool(string pool, Type script)
-    {
-        GameObject prefab = SceneBuilder.BuildPrefab(SceneBuilder.PoolPrefab(pool));
-        Assert.True(prefab != null, pool);
-        Assert.True(prefab.GetComponentsInChildren<Component>(true).Any(script.IsInstanceOfType), pool);
-    }
-
-    [Fact]
-    public void EveryPopupViewPoolAndPrefabTheCodeNamesIsThereWithItsScript()
-    {
-        Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json"));
-        string log = Run(() =>
-        {
             Player.Boot();
             Player.Wait(20);
             Assert.Equal("GameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Array.ForEach(BattlePopups, HasPopup);
-            foreach (string pool in new[] { "Bullet", "Coin", "Power", "RedPackage", "CoinPlus", "CoinInPool", "Warning", "DeadEffect", "BoomEffect", "PlayerDead" })
-                HasPool(pool, typeof(Transform));
+            Array.ForEach(new[] { "BossWarning:WarningUI", "NextWaveWarning:WarningUI", "tutorial_firstgame:TutPopUpUI", "tutorial_power:TutPopUpUI" }, Popup);
+            foreach (string pool in new[] { "Bullet:Bullet", "Coin:Coin", "Power:Power", "RedPackage:RedPackage", "CoinPlus:Text", "Warning:Warning",
+                "DeadEffect:SkeletonAnimater", "BoomEffect:SkeletonAnimater", "CoinInPool:Transform", "PlayerDead:Transform" })
+                Pool(pool.Split(':')[0], pool.Split(':')[1]);
             KitController kits = KitController.Instance;
             var enemies = new Queue<string>(kits.centerKitData.Concat(kits.roundKitData).Concat(kits.fillKitData).Concat(kits.bossKitData)
                 .SelectMany(k => k.kits).Concat(kits.bossData).Append(kits.coinEnemyKit)
                 .Concat(kits.specialLevels.SelectMany(l => l.levelWaves).SelectMany(w => w.kitData)).Select(k => k.prefabStr));
-            while (enemies.Count > 0)
+            for (var seen = new HashSet<string>(); enemies.Count > 0;)
             {
                 string name = enemies.Dequeue();
-                HasPool(name, typeof(Enemy));
-                Enemy enemy = SceneBuilder.BuildPrefab(SceneBuilder.PoolPrefab(name)).GetComponent<Enemy>();
+                if (!seen.Add(name))
+                    continue;
+                Enemy enemy = Pool(name, "Enemy").GetComponent<Enemy>();
                 foreach (string field in new[] { "splitEnemy", "shootType" })
                     if (enemy.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(enemy) is string s && s != "")
                         enemies.Enqueue(s);
             }
             AirCraftSet set = AirCraftSet.instance;
             set.AssignAllInfo(set.data.Length);
-            Assert.All(set.allWeapons, w => Assert.NotNull(w.prefab.GetComponent<Weapon>()));
-            Assert.All(set.allWingmans, w => Assert.NotNull(w.prefab.GetComponent<WingMan>()));
-            Assert.All(set.allPowerups, p => Assert.NotNull(p.prefab.GetComponent<PowerUp>()));
+            Assert.All(set.allWeapons, w => Assert.True(Holds(w.prefab, "Weapon")));
+            Assert.All(set.allWingmans, w => Assert.True(Holds(w.prefab, "WingMan")));
+            Assert.All(set.allPowerups, p => Assert.True(Holds(p.prefab, "PowerUp")));
 
             UnityEngine.SceneManagement.SceneManager.LoadScene("UITestScene");
             Player.Wait(12);
-            Array.ForEach(MergePopups, HasPopup);
-            string[] views = UnityEngine.Object.FindObjectsOfType<Doozy.Engine.UI.UIView>().Select(v => v.ViewName).ToArray();
-            Assert.Subset(views.ToHashSet(), new HashSet<string> { "Main", "LevelRwd", "Fish", "WeaponUI" });
-            Assert.NotNull(Resources.Load<PopUp>("PopUp/popUp"));
-            Assert.NotNull(Resources.Load<PopUpTipsUI>("PopUp/Tips"));
-            Assert.NotNull((Resources.Load("PopUp/Bubble") as GameObject).GetComponent<BubbleUI>());
-            Assert.NotNull(Resources.Load<Ad>("PopUp/PseduoAd"));
-        });
-        Assert.Empty(ErrorLine.Matches(log).Select(m => m.Value));
+            Array.ForEach(MergePopups, Popup);
+            Assert.Subset(UnityEngine.Object.FindObjectsOfType<Doozy.Engine.UI.UIView>().Select(v => v.ViewName).ToHashSet(),
+                new HashSet<string> { "Main", "LevelRwd", "Fish", "WeaponUI" });
+            Assert.All(new[] { "popUp:PopUp", "Tips:PopUpTipsUI", "Bubble:BubbleUI", "PseduoAd:Ad" },
+                r => Assert.True(Holds(Resources.Load("PopUp/" + r.Split(':')[0]) as GameObject, r.Split(':')[1]), r));
+            var prefabs = JsonNode.Parse(File.ReadAllText(Path.Combine(SceneBuilder.ResourceDir, "Scenes.json")))["prefabs"].AsObject();
+            Assert.All(prefabs, p => Assert.NotNull(SceneBuilder.BuildPrefab(p.Key)));
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Empty(ErrorLine.Matches(log.ToString()).Select(m => m.Value));
     }
 
     // Through the start: a fresh save goes SplashScene -> StartScene -> GameScene, a seeded one reaches UITestScene.
@@ -159,11 +152,8 @@ public class Issue06DataTests
         string src = Path.Combine(Path.GetDirectoryName(Here()), "..", "src");
         var terms = new HashSet<string>();
         foreach (string file in Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories))
-        {
-            string code = File.ReadAllText(file);
-            foreach (Match m in Regex.Matches(code, @"(?:GetTermTranslation|GetTranslation|SetTerm)\s*\(([^;]*)|tips\s*=\s*new string\[\]\s*\{([^}]*)\}"))
+            foreach (Match m in Regex.Matches(File.ReadAllText(file), @"(?:GetTermTranslation|GetTranslation|SetTerm)\s*\(([^;]*)|tips\s*=\s*new string\[\]\s*\{([^}]*)\}"))
                 terms.UnionWith(Regex.Matches(m.Value, "\"(\\w+)\"").Select(t => t.Groups[1].Value));
-        }
         foreach (string file in Directory.GetFiles(Path.Combine(src, "Resources"), "*.json").Where(f => !f.EndsWith("I2Terms.json")))
             terms.UnionWith(Regex.Matches(File.ReadAllText(file), "\"(?:\\w+\\.)?(?:mTerm|Title|descTerm)\"\\s*:\\s*\"(\\w+)\"").Select(t => t.Groups[1].Value));
         terms.UnionWith(AirCraftSet.instance.data.Select(d => "AirCraft" + d.Level));

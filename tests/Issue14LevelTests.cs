@@ -15,10 +15,12 @@ public class Issue14LevelTests
     public void BossLevelPassPaysTheBossBonusTripledByTheAdAndRaisesTheLevel()
     {
         string prefs = Save(5, "PLAYER_LEVEL", 20, "CUR_USING_AIRCRAFT", 19);
-        string output = GameRun.Run(Start + "wait 300;show;press ButtonTriple;wait 10;show", prefs);
+        string watch = string.Concat(Enumerable.Repeat("wait 1;show;", 40));
+        string output = GameRun.Run(Start + "wait 55;" + watch + "wait 250;show;press ButtonTriple;wait 10;show", prefs);
         Assert.Equal("Recommended weapon: Twin gun", GameRun.Shown(output, "challengeWeaponSelect/passLevelTips"));
         Assert.Contains("NormalUI/LevelText: 5", output);
         Assert.Contains("NormalUI/PreText: 6", output);
+        Assert.Contains("BossWarning/WarningText: Boss incoming!", output);
         Assert.Contains("[EventPush] Pass_Level (5)", output);
         Assert.Contains("GamePassLevel/levelText: Level 5", output);
         Assert.Contains("GamePassLevel/reward: 7", output);

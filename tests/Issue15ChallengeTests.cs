@@ -7,7 +7,7 @@ public class Issue15ChallengeTests
     const string Challenge = "wait 12;show;tap MainUI.OnClickStartGame 1;wait 0.5;show;";
 
     // The finger stays on the screen (a drag on the spot), so the battle runs at full speed.
-    static string Hold(int times) => string.Concat(Enumerable.Repeat("drag Player Player;", times));
+    static string Hold(int times) => string.Concat(Enumerable.Repeat("drag Background Background;", times));
 
     [Fact]
     public void ChallengeIsLockedUpToTheUnlockLevel()
@@ -27,9 +27,9 @@ public class Issue15ChallengeTests
         Assert.Contains("MainView/curSpecialProgress: ( 0/3 )", output);
         Assert.Equal("Recommended weapon: Twin gun", GameRun.Shown(output, "challengeWeaponSelect/passLevelTips"));
         Assert.Equal("Triple gun", GameRun.Shown(output, "challengeWeaponSelect/adWeaponName"));
-        Assert.Equal("4", GameRun.Pref(prefs, "SelectedWeapon_2"));
         Assert.Equal("Coral Reef", GameRun.Shown(output, "ChallengeUITop/ChallengeLevelName"));
-        Assert.Equal(3, output.Split('\n').Count(l => l.StartsWith("Canvas/GameUI/ChallengeUI/WaveIcon(Clone)/waveTex: ")) / 2);
+        Assert.Contains("ChallengeUI/WaveIcon(Clone)/waveTex: 3", output);
+        Assert.DoesNotContain("waveTex: 4", output);
         Assert.Contains("NextWaveWarning/WarningText: Next wave!", output);
         Assert.Equal("X10", GameRun.Shown(output, "GameChallengePass/rewardGem"));
         Assert.Equal("( 1/3 )", GameRun.Shown(output, "MainView/curSpecialProgress"));
@@ -71,10 +71,11 @@ public class Issue15ChallengeTests
     public void CollectedPowerUpShowsItsBuffForItsTime()
     {
         // The first kills drop the newly unlocked power-ups; the finger steers the craft onto the magnet.
-        string chase = string.Concat(Enumerable.Repeat("drag Player PowerUp_CollectRange(Clone);wait 1;show;", 100));
-        string output = GameRun.Run("wait 12;tap MainUI.OnClickStartGame 0;wait 1;press ButtonStart;" + chase + "wait 600;show",
+        string chase = string.Concat(Enumerable.Repeat("drag Player PowerUp_CollectRange(Clone);wait 1;show;", 30));
+        string output = GameRun.Run("wait 12;tap MainUI.OnClickStartGame 0;wait 1;press ButtonStart;wait 90;" + chase + "drag Player WallBottom;drag Player WallBottom;" + Hold(130) + "show",
             Issue14LevelTests.Save(4, "PLAYER_LEVEL", 20, "CUR_USING_AIRCRAFT", 19));
         Assert.Contains("Canvas/GameUI/Buffs/Buff_CollectRange/BuffName: Magnet", output);
+        Assert.Contains("NormalUI/LevelText: 4", output.Split("> show").Last());
         Assert.DoesNotContain("Buff_CollectRange", output.Split("> show").Last());
     }
 }

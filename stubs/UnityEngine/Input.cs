@@ -36,7 +36,8 @@ namespace UnityStandIn
     using UnityEngine;
 
     // The pointer as the player sets it for each frame of a drag: over Target, pressed (Down), held (Held)
-    // or released (Up) this frame. Its screen position is Target's position (world == screen here).
+    // or released (Up) this frame. Its screen position is Target's position for UI (world == screen for a
+    // Canvas), and a world object's position seen through the main camera, in pixels.
     public static class Pointer
     {
         public static GameObject Target;
@@ -47,8 +48,10 @@ namespace UnityStandIn
         {
             get
             {
+                Camera camera = Camera.main;
                 if (Target != null)
-                    last = Target.transform.position;
+                    last = Target.GetComponentInParent<Canvas>() == null && camera != null
+                        ? camera.ToScreen(Target.transform.position) : Target.transform.position;
                 return last;
             }
         }
