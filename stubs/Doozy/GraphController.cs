@@ -31,18 +31,11 @@ namespace Doozy.Engine.Nody
     }
 }
 
+// src only imports these namespaces.
 namespace Doozy.Engine.Nody.Models
 {
-    // The node graph asset a controller runs; here the graph is the scene's UIViews themselves.
-    public class Graph : ScriptableObject
-    {
-    }
 }
 
 namespace Doozy.Engine.Progress
 {
-    // Doozy's progress component; src only imports its namespace.
-    public class Progressor : MonoBehaviour
-    {
-    }
 }

@@ -41,7 +41,6 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
         public Spine.AnimationState AnimationState { get; } = new Spine.AnimationState();
     }

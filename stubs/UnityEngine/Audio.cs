@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio: sources keep their settings and play state; no sound is made.
+// Stand-in for Unity's audio: no sound is made.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -7,11 +7,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
         public void PlayOneShot(AudioClip clip) { }
     }
 

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
-        public bool CompareTag(string tag) => gameObject.tag == tag;
-
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, VelocityChange = 2, Acceleration = 5 }
 
     public class Collider : Component
     {
@@ -36,10 +36,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get; set; }
         public Transform transform { get; set; }
-        public Vector3 point { get; set; }
-        public float distance { get; set; }
     }
 
     public static class Physics
@@ -61,7 +58,7 @@ namespace UnityEngine
             {
                 if ((layerMask & (1 << t.gameObject.layer)) == 0)
                     continue;
-                hitInfo = new RaycastHit { collider = t.GetComponent<Collider>(), transform = t, point = p, distance = along };
+                hitInfo = new RaycastHit { transform = t };
                 return true;
             }
             return false;
@@ -220,7 +217,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public float distance { get; set; }

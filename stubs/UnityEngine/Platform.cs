@@ -29,8 +29,7 @@ namespace UnityEngine
     // Keys of a keyboard; the phone has none, so no key is ever pressed.
     public enum KeyCode
     {
-        None = 0,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        E = 101, G = 103, K = 107, R = 114
     }
 
     // Immediate-mode GUI: nothing is drawn here.

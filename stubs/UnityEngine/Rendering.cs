@@ -38,11 +38,10 @@ namespace UnityEngine
     {
         private readonly List<Burst> bursts = new List<Burst>();
 
-        public bool isPlaying { get; private set; }
         public EmissionModule emission => new EmissionModule(this);
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
 
         public struct Burst
         {
@@ -182,10 +181,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 }
 

@@ -237,8 +237,6 @@ namespace UnityStandIn
 
         private static UnityAction<A> Listener1<A>(Action<object[]> run) => a => run(new object[] { a });
 
-        private static UnityAction<A, B> Listener2<A, B>(Action<object[]> run) => (a, b) => run(new object[] { a, b });
-
         // After Instantiate: the clones' events get the persistent listeners of the originals.
         internal static void CopyListeners(Dictionary<object, object> map)
         {
