@@ -48,6 +48,12 @@ public static class GameRun
         return path;
     }
 
+    // The saved board (GridsData): one seat per level given, 0 an empty seat, others an aircraft of that level.
+    public static string Board(params int[] levels)
+    {
+        return "{\"dataList\":[" + string.Join(",", Array.ConvertAll(levels, l => "{\"content\":{\"level\":" + l + ",\"type\":" + (l > 0 ? 1 : 0) + "}}")) + "]}";
+    }
+
     public static string Pref(string prefs, string key)
     {
         var all = JsonNode.Parse(File.ReadAllText(prefs));

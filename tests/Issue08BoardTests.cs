@@ -9,10 +9,9 @@ public class Issue08BoardTests
     // A save in the merge scene with the tutorials passed, player level and board given.
     static string Save(int level, int[] board, params object[] more)
     {
-        string grids = "{\"dataList\":[" + string.Join(",", board.Select(l => $"{{\"content\":{{\"level\":{l},\"type\":{(l > 0 ? 1 : 0)}}}}}")) + "]}";
         string unlocked = string.Concat(Enumerable.Range(1, level).Select(l => l + ";"));
         return GameRun.Prefs(new object[] { "FIRST_ENTER_GAME", 1, "tutorial_merge", 1, "tutorial_buy", 1, "tutorial_speedup", 1,
-            "PLAYER_LEVEL", level, "HAS_UNLOCKED_AIRCRAFT", unlocked, "GridsData", grids }.Concat(more).ToArray());
+            "PLAYER_LEVEL", level, "HAS_UNLOCKED_AIRCRAFT", unlocked, "GridsData", GameRun.Board(board) }.Concat(more).ToArray());
     }
 
     // The saved board as levels, e.g. "0,2,0".

@@ -9,9 +9,8 @@ public class Issue09ShopTests
     // A merge-scene save with the tutorials passed; board levels 0 = empty seat.
     static string Save(int[] board, params object[] more)
     {
-        string grids = "{\"dataList\":[" + string.Join(",", board.Select(l => "{\"content\":{\"level\":" + l + ",\"type\":" + (l > 0 ? 1 : 0) + "}}")) + "]}";
         object[] keys = { "FIRST_ENTER_GAME", 1, "tutorial_merge", 1, "tutorial_buy", 1, "tutorial_speedup", 1,
-            "tutorial_attributeStep2", 1, "tutorial_LevelRwd_View", 1, "tutorial_WeaponSlot1", 1, "tutorial_Weapon1", 1, "GridsData", grids };
+            "tutorial_attributeStep2", 1, "tutorial_LevelRwd_View", 1, "tutorial_WeaponSlot1", 1, "tutorial_Weapon1", 1, "GridsData", GameRun.Board(board) };
         return GameRun.Prefs(keys.Concat(more).ToArray());
     }
 

@@ -42,8 +42,7 @@ public class Issue10DailyTests
     [Fact]
     public void FreeSpinUsesOneAndDeliversThePrizeTheWheelStopsOn()
     {
-        string slot = "{\"content\":{\"level\":1,\"type\":1}},";
-        string prefs = Save("GridsData", "{\"dataList\":[" + slot + slot + string.Concat(Enumerable.Repeat(slot.Replace('1', '0'), 4)).TrimEnd(',') + "]}");
+        string prefs = Save("GridsData", GameRun.Board(1, 1, 0, 0, 0, 0));
         string output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;show;press ButtonFreeDraw;press ButtonFreeDraw;"
             + "wait 3.5;show;press ButtonClaim;wait 5;show", prefs);
         Assert.Contains("DrawLottery/freeTimes: Free spins: 3/3", output);

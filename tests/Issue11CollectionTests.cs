@@ -15,7 +15,7 @@ public class Issue11CollectionTests
     }.Concat(more).ToArray());
 
     // One empty seat: the board earns nothing, so coin changes come only from the aquarium.
-    const string EmptyBoard = "{\"dataList\":[{\"content\":{\"level\":0,\"type\":0}}]}";
+    static readonly string EmptyBoard = GameRun.Board(0);
 
     [Fact]
     public void NewTopLevelShowsWhatItUnlocksAndItsRewardIsClaimedForGems()
