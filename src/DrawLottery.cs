@@ -56,8 +56,8 @@ public class DrawLottery : MonoBehaviour
             freeDrawCountDown = t.ToString("hh\\:mm\\:ss");
             return;
         }
-        OnDialChanged?.Invoke();
         increaseFreeDraw(1);
+        OnDialChanged?.Invoke();
         // The stamp restarts at the moment a spin is credited.
         SaveData.DrawLotteryTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
     }
@@ -94,7 +94,7 @@ public class DrawLottery : MonoBehaviour
             return;
         var i = FormulaVariable.instance.DialRecoverT;
         var remoteI = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, i);
-        var c = Mathf.RoundToInt(TimeValidator.Instance.GetRealTime().Ticks / Convert.ToDateTime(SaveData.DrawLotteryTimeStamp).AddHours((remoteI)).Ticks);
+        var c = Mathf.FloorToInt((float)((TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.DrawLotteryTimeStamp)).TotalHours / remoteI));
         if (c > 0)
         {
             increaseFreeDraw(c);

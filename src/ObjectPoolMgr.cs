@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Reuses objects instead of creating and destroying them. A pool is a pool name (its prefab comes
-/// from the scene list's "pools") or a prefab. Recycle hides an object until Alloc hands it out
+/// Reuses objects instead of creating and destroying them. A pool is a prefab or the name of a
+/// prefab in Resources. Recycle hides an object until Alloc hands it out
 /// again.
 /// </summary>
 public class ObjectPoolMgr : Singleton<ObjectPoolMgr>
@@ -95,12 +95,12 @@ public class ObjectPoolMgr : Singleton<ObjectPoolMgr>
         {
             return (GameObject)_pool;
         }
-        string prefabName = UnityStandIn.SceneBuilder.PoolPrefab((string)_pool);
-        if (prefabName == null)
+        GameObject prefab = Resources.Load<GameObject>((string)_pool);
+        if (prefab == null)
         {
             throw new System.ArgumentException("No pool named " + _pool);
         }
-        return UnityStandIn.SceneBuilder.BuildPrefab(prefabName);
+        return prefab;
     }
 
     IEnumerator recycleLater(GameObject _go, int _allocation, float _delay)

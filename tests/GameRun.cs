@@ -23,7 +23,17 @@ public static class GameRun
         info.Environment["GAME_PREFS"] = prefs;
         using var process = Process.Start(info);
         var error = process.StandardError.ReadToEndAsync();
-        process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+        // "sleep N" is not the game's: the test waits N real seconds before it types on, as the clock goes on for a player.
+        foreach (string command in (commands + ";quit").Split(';'))
+        {
+            if (command.StartsWith("sleep "))
+            {
+                process.StandardInput.Flush();
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(command.Substring(6))));
+            }
+            else
+                process.StandardInput.WriteLine(command);
+        }
         process.StandardInput.Close();
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();

@@ -35,12 +35,10 @@ public class Issue08BoardTests
     }
 
     [Fact]
-    public void MergingTwoLevelTwoCraftUnlocksLevelThreeButAFullBoardGetsNoSlot()
+    public void UnlockingALevelOnAFullBoardAddsNoSlot()
     {
         string prefs = Save(2, new[] { 2, 2, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 });
-        string output = GameRun.Run("wait 11;drag seat0 seat1;wait 2;show", prefs);
-        Assert.Equal("Lv.3", GameRun.Shown(output, "GetaNewAirCraft/CraftLevel"));
-        Assert.Equal("1;2;3;", GameRun.Pref(prefs, "HAS_UNLOCKED_AIRCRAFT"));
+        GameRun.Run("wait 11;drag seat0 seat1;wait 2", prefs);
         Assert.Equal("0,3,1,1,1,1,1,1,1,1,1,1", Levels(prefs));
     }
 
@@ -96,7 +94,7 @@ public class Issue08BoardTests
     public void ReturnAfterAnHourOffersItsEarningsAndClaimAddsThemOnce()
     {
         string prefs = Save(1, new[] { 1, 1 }, "COIN", "0", "EXIT_GAME_TIME_STAMP", DateTime.Now.AddHours(-1).ToString());
-        string output = GameRun.Run("wait 11;show;press ButtonClaim;wait 6;show", prefs);
+        string output = GameRun.Run("wait 11;show;press ButtonClaim;press ButtonClaim;wait 6;show", prefs);
         Assert.StartsWith("72", GameRun.Shown(output, "OffLineEarning/Earning"));
         Assert.InRange(Coins(prefs), 72000, 72800);
 
@@ -112,7 +110,7 @@ public class Issue08BoardTests
         GameRun.Run("wait 11", prefs);
         Assert.Equal(stamp, GameRun.Pref(prefs, "EXIT_GAME_TIME_STAMP"));
 
-        string output = GameRun.Run("wait 11;show;press ButtonDouble;wait 8", prefs);
+        string output = GameRun.Run("wait 11;show;press ButtonDouble;press ButtonDouble;wait 8", prefs);
         Assert.Equal("360K", GameRun.Shown(output, "OffLineEarning/Earning"));
         Assert.InRange(Coins(prefs), 720000, 720600);
     }

@@ -112,12 +112,15 @@ public class Issue09ShopTests
     [Fact]
     public void OnlineDropOpensDropPackageThatGivesCraftsOrEarnings()
     {
-        for (int run = 0; run < 4; run++)
+        // Runs until both prizes have come up.
+        var seen = new System.Collections.Generic.HashSet<string>();
+        for (int run = 0; run < 12 && seen.Count < 2; run++)
         {
             string prefs = Save(new[] { 1, 1, 1, 0, 0 }, "PLAYER_LEVEL", 8, "GEM", 100);
             string output = GameRun.Run("wait 12;press OnlineDropRwd(Clone);wait 0.5;show;press ButtonGem;wait 3;show", prefs);
             Assert.Equal("95", GameRun.Pref(prefs, "GEM"));
             Assert.True(DateTime.Parse(GameRun.Pref(prefs, "ONLINE_DROP_TIMESTAMP")) > DateTime.Now.AddSeconds(50));
+            seen.Add(GameRun.Shown(output, "DropPackage/Content"));
             if (GameRun.Shown(output, "DropPackage/Content") == "5x earnings for 60 s")
             {
                 Assert.Equal("150/s", GameRun.Shown(output, "earningPerSeconds"));
@@ -127,6 +130,7 @@ public class Issue09ShopTests
             Assert.Equal(2, GameRun.Pref(prefs, "GridsData").Split("{\"level\":5,\"type\":2").Length - 1);
             Assert.Equal("2", GameRun.Pref(prefs, "ONLINE_DROP_TIMES"));
         }
+        Assert.Equal(2, seen.Count);
     }
 
     [Fact]

@@ -39,26 +39,46 @@ public class Issue10DailyTests
         Assert.Equal("2", GameRun.Pref(prefs, "GEM"));
     }
 
+    static double Seconds(string show) => TimeSpan.TryParse(GameRun.Shown(show, "accelerateCountDown"), out TimeSpan t) ? t.TotalSeconds : 0;
+
     [Fact]
-    public void FreeSpinUsesOneAndDeliversThePrizeTheWheelStopsOn()
+    public void EachSpinDeliversThePrizeTheWheelStopsOn()
     {
-        string prefs = Save("GridsData", GameRun.Board(1, 1, 0, 0, 0, 0));
-        string output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;show;press ButtonFreeDraw;press ButtonFreeDraw;"
-            + "wait 3.5;show;press ButtonClaim;wait 5;show", prefs);
-        Assert.Contains("DrawLottery/freeTimes: Free spins: 3/3", output);
-        Assert.Equal("Free spins: 2/3", GameRun.Shown(output, "freeTimes"));
-        Assert.Equal("2", GameRun.Pref(prefs, "REMANENT_FREE_DRAW_TIMES"));
-        switch (GameRun.Shown(output, "rwdContent"))
+        // Three free spins, then gem spins, in runs until every prize has come up (the 20 gems about once in 36 spins).
+        // The board is full, so each air-drop banks its 4 aircraft.
+        const int Spins = 40;
+        string spins = string.Concat(Enumerable.Range(0, Spins).Select(i => (i < 3 ? "press ButtonFreeDraw" : "press ButtonGemDraw")
+            + ";wait 3.5;show;press ButtonClaim;wait 5;show;"));
+        var seen = new System.Collections.Generic.HashSet<string>();
+        for (int run = 0; run < 10 && seen.Count < 4; run++)
         {
-            case "收益加速150秒": Assert.StartsWith("00:02:2", GameRun.Shown(output, "accelerateCountDown")); break;
-            case "5倍收益60秒": Assert.Equal("100/s", GameRun.Shown(output, "earningPerSeconds")); break;
-            case "钻石20": Assert.Equal("20", GameRun.Pref(prefs, "GEM")); break;
-            case "4架当前日常赠送潜水艇":
-                Assert.Contains("RewardDesc: Air-drop of 4 aircraft", output);
-                Assert.Empty(Regex.Matches(GameRun.Pref(prefs, "GridsData"), "type\\W+0"));
-                break;
-            default: Assert.Fail("no prize: " + output); break;
+            string prefs = Save("GEM", 200, "GridsData", GameRun.Board(1, 1));
+            string[] shows = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;show;" + spins, prefs).Split("> show");
+            Assert.Equal("Free spins: 3/3", GameRun.Shown(shows[1], "freeTimes"));
+            Assert.Equal("Free spins: 2/3", GameRun.Shown(shows[2], "freeTimes"));
+            int drops = 0;
+            for (int i = 0; i < Spins; i++)
+            {
+                string before = shows[2 * i + 1], stopped = shows[2 * i + 2], after = shows[2 * i + 3];
+                string prize = GameRun.Shown(stopped, "rwdContent");
+                seen.Add(prize);
+                int gems = int.Parse(GameRun.Shown(before, "diamond")) - (i < 3 ? 0 : 5) + (prize == "钻石20" ? 20 : 0);
+                Assert.Equal(gems.ToString(), GameRun.Shown(after, "diamond"));
+                switch (prize)
+                {
+                    case "收益加速150秒": Assert.InRange(Seconds(after) - Seconds(before), 135, 150); break;
+                    case "5倍收益60秒": Assert.Equal(Seconds(after) > 0 ? "200/s" : "100/s", GameRun.Shown(after, "earningPerSeconds")); break;
+                    case "钻石20": break;
+                    case "4架当前日常赠送潜水艇":
+                        Assert.Equal("Air-drop of 4 aircraft", GameRun.Shown(stopped, "RewardDesc"));
+                        drops++;
+                        break;
+                    default: Assert.Fail("no prize: " + stopped); break;
+                }
+            }
+            Assert.Equal(4 * drops, int.Parse(GameRun.Pref(prefs, "ONLINE_DROP_TIMES") ?? "0"));
         }
+        Assert.Equal(4, seen.Count);
     }
 
     [Fact]
@@ -76,12 +96,27 @@ public class Issue10DailyTests
     }
 
     [Fact]
-    public void OneSpinComesBackAfterDialRecoverHours()
+    public void OneSpinComesBackForEachDialRecoverPeriodAway()
     {
         string prefs = Save("REMANENT_FREE_DRAW_TIMES", 0, "ONLINE_TIME_STAMP", HoursAgo(2.1));
         string output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;show", prefs);
         Assert.Equal("Free spins: 1/3", GameRun.Shown(output, "freeTimes"));
         Assert.Equal("1", GameRun.Pref(prefs, "REMANENT_FREE_DRAW_TIMES"));
+
+        output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;show", Save("REMANENT_FREE_DRAW_TIMES", 0, "ONLINE_TIME_STAMP", HoursAgo(6.5)));
+        Assert.Equal("Free spins: 3/3", GameRun.Shown(output, "freeTimes"));
+    }
+
+    [Fact]
+    public void OpenWheelShowsTheSpinRecoveredWhileItIsOpen()
+    {
+        string prefs = Save("REMANENT_FREE_DRAW_TIMES", 0, "ONLINE_TIME_STAMP", HoursAgo(2 - 5 / 3600.0));
+        string output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;show;sleep 6;wait 0.5;show;press ButtonFreeDraw", prefs);
+        string[] shows = output.Split("> show");
+        Assert.Equal("Free spins: 0/3", GameRun.Shown(shows[1], "freeTimes"));
+        Assert.Equal("Free spins: 1/3", GameRun.Shown(shows[2], "freeTimes"));
+        Assert.Contains("RedPointDial/DialDot: !", shows[2]);
+        Assert.DoesNotContain("Error", output);
     }
 
     [Fact]

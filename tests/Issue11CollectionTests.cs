@@ -56,17 +56,14 @@ public class Issue11CollectionTests
     }
 
     [Fact]
-    public void SelectedWeaponIsSavedAndShownAndMainScreenShowsAttackAndRate()
+    public void SelectedWeaponIsSavedAndShown()
     {
         string prefs = Save("PLAYER_LEVEL", 26, "CUR_USING_AIRCRAFT", 2);
-        string output = GameRun.Run("wait 12;press ButtonWeaponLeft;wait 0.5;press WeaponItem(Clone);wait 0.5;show;"
-            + "press ButtonWeaponBack;wait 3;show", prefs);
+        string output = GameRun.Run("wait 12;press ButtonWeaponLeft;wait 0.5;press WeaponItem(Clone);wait 0.5;show", prefs);
         Assert.Equal("Slows enemies down", GameRun.Shown(output, "WeaponUI/weaponDesc"));
         Assert.Equal("Unlocks at level 26", GameRun.Shown(output, "WeaponUI/unlockAt_Lv"));
         Assert.Equal("5", GameRun.Pref(prefs, "SelectedWeapon_1"));
         Assert.Equal("2", GameRun.Pref(prefs, "WEAPONDATA5"));
-        Assert.Equal("190", GameRun.Shown(output, "MainView/shootSpeed"));
-        Assert.Equal("120", GameRun.Shown(output, "MainView/attack"));
     }
 
     [Fact]

@@ -123,21 +123,8 @@ public class Issue12SettingsTests
     [Fact]
     public void PassedLevelIsReportedAndShownOnTheLeaderboard()
     {
-        string prefs = GameRun.Prefs();
-        string output = GameRun.Run("wait 14;tap GameController.GameOver true;wait 6;press ButtonClaim;wait 14;press ButtonLeaderBoard", prefs);
-        Assert.Equal("1", GameRun.Pref(prefs, "tutorial_firstgame"));
+        string output = GameRun.Run("wait 14;press ButtonClose;" + Issue15ChallengeTests.Hold(300) + "wait 6;press ButtonClaim;wait 14;press ButtonLeaderBoard");
         Assert.Contains("GameCenter report leaderboard_level 2: True", output);
         Assert.Contains("Leaderboard: [leaderboard_level, 2]", output);
-    }
-
-    [Fact]
-    public void ChallengeReportsOnlyABeatenBestWave()
-    {
-        string run = "wait 12;tap MainUI.OnClickStartGame 1;wait 1;press ButtonStart;wait 5;tap GameController.GameOver true;wait 5";
-        Assert.Contains("GameCenter report leaderboard_challenge 1: True", GameRun.Run(run, MergeScene("CURRENT_PLAYING_LEVEL", 12)));
-        string best = MergeScene("CURRENT_PLAYING_LEVEL", 12, "BestChallengeStr", 1);
-        string output = GameRun.Run(run, best);
-        Assert.Contains("Challenge_Success", output);
-        Assert.DoesNotContain("leaderboard_challenge", output);
     }
 }

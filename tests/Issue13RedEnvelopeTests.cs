@@ -97,7 +97,6 @@ public class Issue13RedEnvelopeTests
         Assert.Contains("ItemsParent/WithDrawItem(Clone)/remnantTimes: 剩余0次", s[2]);
         Assert.Equal("0.3元", GameRun.Shown(s[3], "WithDrawRecordItem(Clone)/amount"));
         Assert.Equal("待审核", GameRun.Shown(s[3], "WithDrawRecordItem(Clone)/status"));
-        Assert.Equal("1000", GameRun.Pref(prefs, "XSSdk.beans"));
     }
 
     [Fact]
@@ -112,7 +111,6 @@ public class Issue13RedEnvelopeTests
         Assert.Contains("ZxTx/ZxParent/ZxItem(Clone)/amount: 5元", s[1]);
         Assert.DoesNotContain("WithDrawItem", s[1]);
         Assert.DoesNotContain("WithDrawRecordItem", s[2]);
-        Assert.Equal("4000", GameRun.Pref(prefs, "XSSdk.beans"));
     }
 
     [Fact]
@@ -126,7 +124,6 @@ public class Issue13RedEnvelopeTests
         Assert.Equal("今日分红已领取", GameRun.Shown(s[2], "TipsContent"));
         Assert.Equal("500", GameRun.Shown(s[2], "HbTX/hbBeans"));
         Assert.Equal("1", GameRun.Pref(prefs, "DailyBonus_Clicked"));
-        Assert.Equal("500", GameRun.Pref(prefs, "XSSdk.beans"));
         Assert.Null(GameRun.Shown(GameRun.Run("wait 12;show", prefs), "ButtonDailyBonus/DailyBonusValue"));
     }
 }

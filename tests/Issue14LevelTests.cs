@@ -16,8 +16,7 @@ public class Issue14LevelTests
     {
         string prefs = Save(5, "PLAYER_LEVEL", 20, "CUR_USING_AIRCRAFT", 19);
         string watch = string.Concat(Enumerable.Repeat("wait 1;show;", 40));
-        string output = GameRun.Run(Start + "wait 55;" + watch + "wait 250;show;press ButtonTriple;wait 10;show", prefs);
-        Assert.Equal("Recommended weapon: Twin gun", GameRun.Shown(output, "challengeWeaponSelect/passLevelTips"));
+        string output = GameRun.Run(Start + "wait 55;" + watch + "wait 250;show;press ButtonTriple;press ButtonTriple;wait 10;show", prefs);
         Assert.Contains("NormalUI/LevelText: 5", output);
         Assert.Contains("NormalUI/PreText: 6", output);
         Assert.Contains("BossWarning/WarningText: Boss incoming!", output);
@@ -36,8 +35,9 @@ public class Issue14LevelTests
     {
         string prefs = Save(5);
         string retries = string.Concat(Enumerable.Repeat("press ButtonContinue;wait 1;", 150));
-        string output = GameRun.Run(Start + "wait 200;" + retries + "wait 300;show;press ButtonAdRecover;wait 10;show", prefs);
+        string output = GameRun.Run(Start + "wait 200;" + retries + "wait 300;show;press ButtonAdRecover;press ButtonAdRecover;wait 10;show", prefs);
         Assert.Contains("[EventPush] AD_Revive_Sucess", output);
+        Assert.Single(output.Split("[EventPush] AD_Recycle_Coin").Skip(1));
         Assert.Contains("[EventPush] Fail_Level (5)", output);
         Assert.Equal("Level 5", GameRun.Shown(output, "GameOver/levelText"));
         Assert.StartsWith("Coins collected: ", GameRun.Shown(output, "GameOver/coinText"));

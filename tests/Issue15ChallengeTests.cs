@@ -7,7 +7,7 @@ public class Issue15ChallengeTests
     const string Challenge = "wait 12;show;tap MainUI.OnClickStartGame 1;wait 0.5;show;";
 
     // The finger stays on the screen (a drag on the spot), so the battle runs at full speed.
-    static string Hold(int times) => string.Concat(Enumerable.Repeat("drag Background Background;", times));
+    internal static string Hold(int times) => string.Concat(Enumerable.Repeat("drag Background Background;", times));
 
     [Fact]
     public void ChallengeIsLockedUpToTheUnlockLevel()
@@ -40,15 +40,20 @@ public class Issue15ChallengeTests
     }
 
     [Fact]
-    public void ChallengeFailShowsTheOverScreenSavesTheBestWaveAndKeepsTheCount()
+    public void ChallengeFailShowsTheOverScreenReportsOnlyABeatenBestWaveAndKeepsTheCount()
     {
         string prefs = Issue14LevelTests.Save(11, "PLAYER_LEVEL", 20);
         string output = GameRun.Run(Challenge + "press ButtonStart;wait 800;show;press ButtonChallengeOverBack;wait 5;show", prefs);
         Assert.Contains("[EventPush] Challenge_Fail (Coral Reef)", output);
         Assert.Equal("Coral Reef", GameRun.Shown(output, "GameChallengeOver/waveText"));
         Assert.Equal("1", GameRun.Pref(prefs, "BestChallengeStr"));
+        Assert.Contains("GameCenter report leaderboard_challenge 1: True", output);
         Assert.Null(GameRun.Pref(prefs, "GEM"));
         Assert.Equal("( 0/3 )", GameRun.Shown(output, "MainView/curSpecialProgress"));
+
+        output = GameRun.Run(Challenge + "press ButtonStart;wait 800", prefs);
+        Assert.Contains("[EventPush] Challenge_Fail (Coral Reef)", output);
+        Assert.DoesNotContain("leaderboard_challenge", output);
     }
 
     [Fact]

@@ -19,61 +19,39 @@ namespace DG.Tweening
             return new Tweener(t, duration, () => from = t.position, e => t.position = Lerp(from, endValue, e));
         }
 
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration)
+        // Moves the position, or the local position, along one axis (Vector3.right or Vector3.up) to endValue.
+        static Tweener MoveAxis(Transform t, Vector3 axis, bool local, float endValue, float duration)
         {
             float from = 0f;
-            return new Tweener(t, duration, () => from = t.position.y, e =>
+            return new Tweener(t, duration, () => from = Vector3.Dot(local ? t.localPosition : t.position, axis), e =>
             {
-                var p = t.position;
-                p.y = Lerp(from, endValue, e);
-                t.position = p;
+                Vector3 p = local ? t.localPosition : t.position;
+                p += axis * (Lerp(from, endValue, e) - Vector3.Dot(p, axis));
+                if (local) t.localPosition = p; else t.position = p;
             });
         }
 
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration)
-        {
-            float from = 0f;
-            return new Tweener(t, duration, () => from = t.localPosition.x, e =>
-            {
-                var p = t.localPosition;
-                p.x = Lerp(from, endValue, e);
-                t.localPosition = p;
-            });
-        }
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration) => MoveAxis(t, Vector3.up, false, endValue, duration);
 
-        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
-        {
-            float from = 0f;
-            return new Tweener(t, duration, () => from = t.localPosition.y, e =>
-            {
-                var p = t.localPosition;
-                p.y = Lerp(from, endValue, e);
-                t.localPosition = p;
-            });
-        }
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) => MoveAxis(t, Vector3.right, true, endValue, duration);
+
+        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration) => MoveAxis(t, Vector3.up, true, endValue, duration);
 
         // Moves by an offset, adding only the change since the last frame, so several blendable tweens can share a target.
-        public static Tweener DOBlendableMoveBy(this Transform t, Vector3 byValue, float duration)
+        static Tweener MoveBy(Transform t, Vector3 byValue, bool local, float duration)
         {
             Vector3 done = Vector3.zero;
             return new Tweener(t, duration, () => done = Vector3.zero, e =>
             {
                 var to = byValue * e;
-                t.position += to - done;
+                if (local) t.localPosition += to - done; else t.position += to - done;
                 done = to;
             });
         }
 
-        public static Tweener DOBlendableLocalMoveBy(this Transform t, Vector3 byValue, float duration)
-        {
-            Vector3 done = Vector3.zero;
-            return new Tweener(t, duration, () => done = Vector3.zero, e =>
-            {
-                var to = byValue * e;
-                t.localPosition += to - done;
-                done = to;
-            });
-        }
+        public static Tweener DOBlendableMoveBy(this Transform t, Vector3 byValue, float duration) => MoveBy(t, byValue, false, duration);
+
+        public static Tweener DOBlendableLocalMoveBy(this Transform t, Vector3 byValue, float duration) => MoveBy(t, byValue, true, duration);
 
         // Straight line to endValue with numJumps arcs of height jumpPower on the way.
         public static Tweener DOJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration)

@@ -72,7 +72,6 @@ namespace Doozy.Engine.UI
     {
         enum State { Hidden, Showing, Visible, Hiding }
 
-        public string PopupName;
         public bool AddToPopupQueue;
         public bool HideOnClickAnywhere;
         public bool AutoHideAfterShow;
@@ -96,7 +95,6 @@ namespace Doozy.Engine.UI
             }
             var popup = go.GetComponent<UIPopup>();
             if (popup == null) popup = go.AddComponent<UIPopup>();
-            popup.PopupName = popupName;
             popup.Canvas.enabled = false;
             return popup;
         }
@@ -146,6 +144,8 @@ namespace Doozy.Engine.UI
             if (state == State.Hidden || state == State.Hiding) return;
             state = State.Hiding;
             started = false;
+            // From here on its buttons take no clicks.
+            (GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>()).interactable = false;
         }
 
         // Show/hide run over the next frames: OnStart first, OnFinished a frame later (as after an animation).

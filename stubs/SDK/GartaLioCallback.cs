@@ -6,18 +6,14 @@ public class GartaLioCallback
 {
     public static readonly GartaLioCallback Instance = new GartaLioCallback();
 
-    const string P = "XSSdk.";
-
     public void reportLevel(int level)
     {
-        PlayerPrefs.SetInt(P + "level", System.Math.Max(level, PlayerPrefs.GetInt(P + "level", 0)));
         Debug.Log("[XSSdk] level reported " + level);
     }
 
     public void PassLevel()
     {
-        PlayerPrefs.SetInt(P + "passed", PlayerPrefs.GetInt(P + "passed", 0) + 1);
-        Debug.Log("[XSSdk] level passed, total " + PlayerPrefs.GetInt(P + "passed", 0));
+        Debug.Log("[XSSdk] level passed");
     }
 
     /// <summary>Seconds until the next air-drop red envelope.</summary>

@@ -32,9 +32,16 @@ public class XSSdkCallback
     // ---- ads ----
     public void showRewardAd(string position, RewardVideoComplete finished)
     {
+        if (UnityStandIn.Player.Cover != null)
+        {
+            Log($"reward video '{position}' not shown: {UnityStandIn.Player.Cover} is playing");
+            return;
+        }
+        UnityStandIn.Player.Cover = $"reward video '{position}'";
         Log($"reward video '{position}' playing");
         XSSdkServer.After(rewardVideoSeconds, () =>
         {
+            UnityStandIn.Player.Cover = null;
             Log($"reward video '{position}' finished");
             finished?.Invoke(true);
         });

@@ -1,5 +1,4 @@
-// Stand-in for Spine runtime and spine-unity (AnimationState, TrackEntry, SkeletonAnimation, SkeletonGraphic, SkeletonDataAsset): keeps which animation plays on which track.
-using System.Collections.Generic;
+// Stand-in for Spine runtime and spine-unity (AnimationState, TrackEntry, SkeletonAnimation, SkeletonGraphic, SkeletonDataAsset); nothing is animated or drawn.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,28 +6,14 @@ namespace Spine
 {
     public class TrackEntry
     {
-        internal readonly int trackIndex;
-        internal readonly string animationName;
-        internal readonly bool loop;
-
-        internal TrackEntry(int trackIndex, string animationName, bool loop)
-        {
-            this.trackIndex = trackIndex;
-            this.animationName = animationName;
-            this.loop = loop;
-        }
     }
 
     public class AnimationState
     {
-        readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-
-        // Replaces what plays on the track.
+        // Plays on the track (nothing is drawn here).
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry(trackIndex, animationName, loop);
-            tracks[trackIndex] = entry;
-            return entry;
+            return new TrackEntry();
         }
     }
 }

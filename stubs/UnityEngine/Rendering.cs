@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering and animation components: they keep their state; nothing is drawn or animated.
+// Stand-in for Unity's rendering and animation components: nothing is drawn; the Animator keeps its parameters and runs its clips' events.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -22,49 +22,33 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        private readonly List<Vector3> positions = new List<Vector3>();
-
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
 
         public void SetPosition(int index, Vector3 position)
         {
-            while (positions.Count <= index) positions.Add(Vector3.zero);
-            positions[index] = position;
         }
     }
 
     public class ParticleSystem : Component
     {
-        private readonly List<Burst> bursts = new List<Burst>();
-
-        public EmissionModule emission => new EmissionModule(this);
+        public EmissionModule emission => new EmissionModule();
 
         public void Play() { }
         public void Stop() { }
 
         public struct Burst
         {
-            public float time, count, repeatInterval;
-            public int cycleCount;
-
             public Burst(float time, float count, int cycleCount, float repeatInterval)
             {
-                this.time = time; this.count = count; this.cycleCount = cycleCount; this.repeatInterval = repeatInterval;
             }
         }
 
         // A view of the system's emission settings, as in Unity.
         public struct EmissionModule
         {
-            private readonly ParticleSystem system;
-
-            internal EmissionModule(ParticleSystem system) { this.system = system; }
-
             public void SetBurst(int index, Burst burst)
             {
-                while (system.bursts.Count <= index) system.bursts.Add(default);
-                system.bursts[index] = burst;
             }
         }
     }

@@ -15,8 +15,8 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        // The build settings' scene list.
-        private static readonly string[] build = { "SplashScene", "StartScene", "UITestScene", "GameScene" };
+        // The build settings' scene list: the scenes of Scenes.json in their order.
+        private static string[] build => SceneBuilder.SceneNames();
         private static Scene active = new Scene { name = "", buildIndex = -1 };
         internal static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
 

@@ -29,6 +29,8 @@ namespace UnityStandIn
         internal static int frame;
         // Above zero while a scene, prefab or clone is being built: Awake and OnEnable wait until it is complete.
         internal static int suspend;
+        // A native view over the game, such as a playing reward video: while it is up, no tap, press or drag reaches the game.
+        public static string Cover;
 
         internal static float time => Time.time;
 
@@ -112,6 +114,8 @@ namespace UnityStandIn
         // Calls a public method of the newest live, active component of that type, as a button set up in the scene would.
         public static string Tap(string componentDotMethod, params string[] args)
         {
+            if (Cover != null)
+                return Fail(Cover + " covers the screen");
             int dot = componentDotMethod.LastIndexOf('.');
             Type type = dot > 0 ? SceneBuilder.FindType(componentDotMethod.Substring(0, dot), typeof(Component)) : null;
             if (type == null)
@@ -125,6 +129,8 @@ namespace UnityStandIn
         // Clicks the button on the newest active object of that name (or path ending).
         public static string Press(string name)
         {
+            if (Cover != null)
+                return Fail(Cover + " covers the screen");
             Button button = Named(name).Where(Shown).Select(g => g.GetComponent<Button>()).LastOrDefault(b => b != null);
             if (button == null)
                 return Fail("No active button " + name);
@@ -143,6 +149,8 @@ namespace UnityStandIn
         // Pointer down over FROM for a frame, moving for a few frames, up over TO for a frame.
         public static string Drag(string from, string to)
         {
+            if (Cover != null)
+                return Fail(Cover + " covers the screen");
             GameObject a = Named(from).LastOrDefault(Shown), b = Named(to).LastOrDefault(Shown);
             if (a == null || b == null)
                 return Fail("No active object " + (a == null ? from : to));

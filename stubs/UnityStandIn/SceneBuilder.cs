@@ -1,5 +1,5 @@
 // Stand-in for the Unity scenes, prefabs and popups (engine not available here): builds them from Resources/Scenes.json
-// ("scenes", "prefabs", "popups", "pools"), sets the listed values and fills the serialized references the list leaves empty.
+// ("scenes", "prefabs", "popups"), sets the listed values and fills the serialized references the list leaves empty.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,6 +57,8 @@ namespace UnityStandIn
 
         internal static bool HasScene(string name) => Data["scenes"]?[name] != null;
 
+        internal static string[] SceneNames() => Data["scenes"].AsObject().Select(s => s.Key).ToArray();
+
         // The scene whose objects hold the SplashScene script, else the first one listed.
         internal static string FirstScene()
         {
@@ -99,9 +101,6 @@ namespace UnityStandIn
                 Player.Activate(go);
             return go;
         }
-
-        // The prefab name of an object pool ("pools" in the list), null if there is none.
-        public static string PoolPrefab(string poolName) => (string)Data["pools"]?[poolName];
 
         // A type by simple or full name: exact full name first, then not nested, then the game's own over stand-ins.
         internal static Type FindType(string name, Type baseType)
