@@ -137,6 +137,7 @@ public class CoinGenerator : MonoBehaviour
         }
         
         closePop?.Invoke();
+        closePop = null;
 
     }
 

@@ -88,7 +88,7 @@ public class CraftShopScrollView : FancyScrollView<CraftStoreItem , ShopCraftScr
 
         }
         if (isFindGem) {
-            scroller.JumpTo(index - 3);
+            scroller.JumpTo(Mathf.Max(0, index - 3));
         } else {
             scroller.JumpTo(StoreUI.Instance.curStopedIndex);
         }

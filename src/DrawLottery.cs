@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -48,7 +49,7 @@ public class DrawLottery : MonoBehaviour
 
         var i = FormulaVariable.instance.DialRecoverT;
         var remoteI = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, i);
-        TimeSpan t = Convert.ToDateTime(SaveData.DrawLotteryTimeStamp).AddHours((remoteI)) - TimeValidator.Instance.GetRealTime();
+        TimeSpan t = Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture).AddHours((remoteI)) - TimeValidator.Instance.GetRealTime();
         if (t.TotalSeconds > 0)
         {
             // Remaining wait shown by DrawLotteryUI. Colons must be escaped in a custom TimeSpan
@@ -59,7 +60,7 @@ public class DrawLottery : MonoBehaviour
         increaseFreeDraw(1);
         OnDialChanged?.Invoke();
         // The stamp restarts at the moment a spin is credited.
-        SaveData.DrawLotteryTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        SaveData.DrawLotteryTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
     }
 
     private void Init()
@@ -78,13 +79,14 @@ public class DrawLottery : MonoBehaviour
     /// </summary>
     public void OnClickAdGetfreeDraw()
     {
-        // Spends a free spin and draws. The recovery timer starts only if none is running.
+        // Spends a free spin and draws. The recovery timer starts if none is running, or anew
+        // when this spin leaves the full count.
         OnDialChanged?.Invoke();
         DecreaseFreeDraw();
         OnDrawLottery();
-        if (SaveData.DrawLotteryTimeStamp == string.Empty)
+        if (SaveData.DrawLotteryTimeStamp == string.Empty || remanentFreeDraw == freeDrawLotteryLimit - 1)
         {
-            SaveData.DrawLotteryTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+            SaveData.DrawLotteryTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         }
     }
 
@@ -94,11 +96,12 @@ public class DrawLottery : MonoBehaviour
             return;
         var i = FormulaVariable.instance.DialRecoverT;
         var remoteI = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, i);
-        var c = Mathf.FloorToInt((float)((TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.DrawLotteryTimeStamp)).TotalHours / remoteI));
+        var c = Mathf.FloorToInt((float)((TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture)).TotalHours / remoteI));
         if (c > 0)
         {
             increaseFreeDraw(c);
-            SaveData.DrawLotteryTimeStamp=TimeValidator.Instance.GetRealTime().ToString();
+            // The stamp moves on by the whole periods credited, keeping the part of a period run.
+            SaveData.DrawLotteryTimeStamp=Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture).AddHours(c * remoteI).ToString(CultureInfo.InvariantCulture);
         }
     }
     

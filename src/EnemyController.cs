@@ -127,6 +127,7 @@ public class Enemy : MonoBehaviour
         }
 
         currentHealth = healthMax;
+        pushTime = 0;
         position = p;
         spawnTime = t;
         direction = Helper.DirFromAngle(r);
@@ -312,6 +313,10 @@ public class Enemy : MonoBehaviour
                 break;
             case EnemyState.BaseDying:
                 JustDead();
+                if (IsBoss && EnemyController.Instance.BossCount() == 0)
+                {
+                    EnemyController.Instance.IntoBoss(false);
+                }
                 break;
             case EnemyState.Pushing:
                 direction = (position - PlayerController.Instance.position).normalized;

@@ -116,16 +116,14 @@ public class EnemysKit : ScriptableObject
                 enemyList.Add(unit);
             }
         }
-        // Based on sizeX alone, not on spawnSpace, so it fits the triangle only when the spacing
-        // is near 1.
-        boundsR = sizeX / 2f + 0.1f;
+        // The bottom corners lie (sizeX - 1) * spawnSpace from the apex, the farthest units.
+        boundsR = (sizeX - 1) * spawnSpace + 0.1f;
     }
 
     private void CreateRectangle()
     {
-        // Integer division: sizeX = 3 gives a center x of 1, not 1.5. The offset is also not
-        // scaled by spawnSpace.
-        Vector2 centerPos = new Vector2(sizeX / 2, sizeY / 2);
+        // The grid's middle, so the units sit centred on the origin.
+        Vector2 centerPos = new Vector2((sizeX - 1) * spawnSpace / 2f, (sizeY - 1) * spawnSpace / 2f);
         for (int i = 0; i < sizeY; i++)
         {
             for (int j = 0; j < sizeX; j++)
@@ -136,8 +134,9 @@ public class EnemysKit : ScriptableObject
                 enemyList.Add(unit);
             }
         }
-        // Half the diagonal in grid cells, plus a margin; for 3 by 4 that is 5 / 2 + 0.1 = 2.6.
-        boundsR = Mathf.Sqrt(sizeX * sizeX + sizeY * sizeY) / 2 + 0.1f;
+        // Half the diagonal in grid cells times the spacing, plus a margin; for 3 by 4 at spacing 1
+        // that is 5 / 2 + 0.1 = 2.6.
+        boundsR = spawnSpace * Mathf.Sqrt(sizeX * sizeX + sizeY * sizeY) / 2 + 0.1f;
     }
 
     private void CreateTorus()

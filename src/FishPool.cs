@@ -2,6 +2,7 @@ using Keiwando.BigInteger;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -112,8 +113,8 @@ public class FishPool : MonoBehaviour
     }
 
     /// <summary>
-    /// Averages the positions of other fish sharing _index. _range is compared with the squared
-    /// distance, so pass a squared radius.
+    /// Averages the positions of other fish sharing _index, or gives _p when none is in range.
+    /// _range is compared with the squared distance, so pass a squared radius.
     /// </summary>
     public Vector2 GetPositionAnimals(Animal _animal, int _index, Vector2 _p, float _range)
     {
@@ -130,7 +131,7 @@ public class FishPool : MonoBehaviour
                 }
             }
         }
-        v /= count;
+        v = count > 0 ? v / count : _p;
         return v;
     }
 
@@ -201,7 +202,7 @@ public class FishPool : MonoBehaviour
             }
             else
             {
-                System.TimeSpan timespan = TimeValidator.Instance.GetRealTime() - System.Convert.ToDateTime(SaveData.LastPoolSpawnCoinTimeStamp);
+                System.TimeSpan timespan = TimeValidator.Instance.GetRealTime() - System.Convert.ToDateTime(SaveData.LastPoolSpawnCoinTimeStamp, CultureInfo.InvariantCulture);
 
                 int offlineAmount = Mathf.FloorToInt((float)(timespan.TotalSeconds / FormulaVariable.instance.PoolSpawnCoinInterval))
                                     * FishList.Count;
@@ -212,7 +213,7 @@ public class FishPool : MonoBehaviour
             }
 
             // The timestamp is reset on every show, so any partial interval left over is dropped.
-            SaveData.LastPoolSpawnCoinTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+            SaveData.LastPoolSpawnCoinTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
             //限止最大值
             if (SaveData.PoolCoinAmount > count * FormulaVariable.instance.PoolCoinMax)
             {

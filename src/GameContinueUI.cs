@@ -55,10 +55,10 @@ public class GameContinueUI : MonoBehaviour
             isOver = true;
             Mediation.ShowRewardVideo((bool isFinish) =>
             {
-                EventPush.PushEvent("AD_Revive_Sucess");
                 gameObject.SetActive(false);
                 if (isFinish)
                 {
+                    EventPush.PushEvent("AD_Revive_Sucess");
                     GameController.Instance.ContinueGame();
                     return;
                 }

@@ -207,7 +207,7 @@ public class GameController : MonoBehaviour
         // A win is declared only once spawning is done and no active enemies remain. A level whose
         // spawner never finishes cannot be won here.
         CheckGameOver();
-        if (Input.GetKeyDown(KeyCode.E))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.E))
         {
             SetProgress(1);
             GameOver(true);
@@ -229,7 +229,8 @@ public class GameController : MonoBehaviour
             GameOver(true);
 
             // Challenge progress advances by one on each win, both here and on the key shortcut
-            // below. Game over sets gameOver before the next frame, so this runs once per win.
+            // below (development builds only). Game over sets gameOver before the next frame, so
+            // this runs once per win.
             if (GameDontDestroy.instance.CurrentMode == GameMode.Challenge)
             {
                 SaveData.PlayerData.CurSpecialLevel++;

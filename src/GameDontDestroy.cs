@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -20,9 +21,9 @@ public class GameDontDestroy : MonoBehaviour
 
     private void Awake()
     {
-        // FindObjectOfType may return this object or an earlier persistent copy. Any other copy is
-        // destroyed immediately, leaving one instance across scenes.
-        instance = FindObjectOfType(typeof(GameDontDestroy)) as GameDontDestroy;
+        // A live persistent copy is kept; else FindObjectOfType may return this object or another
+        // copy. Any other copy is destroyed immediately, leaving one instance across scenes.
+        instance = instance != null ? instance : FindObjectOfType(typeof(GameDontDestroy)) as GameDontDestroy;
 
         if (instance == null)
         {
@@ -72,21 +73,21 @@ public class GameDontDestroy : MonoBehaviour
     /// <summary>
     /// Only calendar dates are compared, so resets happen at most once per new date. A clock moved
     /// back triggers nothing. The timestamp is written with ToString and parsed with
-    /// Convert.ToDateTime, both in the current culture.
+    /// Convert.ToDateTime, both in the invariant culture.
     /// </summary>
     private static void CheckIfNewDay()
     {
         //仅游戏开始的时候单次调用
         if (SaveData.OnlineGameTimeStamp == string.Empty)
         {
-            SaveData.OnlineGameTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+            SaveData.OnlineGameTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         }
         else
         {
             if (TimeValidator.Instance.GetRealTime().Date >
-                System.Convert.ToDateTime(SaveData.OnlineGameTimeStamp).Date)
+                System.Convert.ToDateTime(SaveData.OnlineGameTimeStamp, CultureInfo.InvariantCulture).Date)
             {
-                SaveData.OnlineGameTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+                SaveData.OnlineGameTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
                 // Ad craft and box drop counts are refilled to today's allowance, while the other
                 // counters restart at 0 and count up.
                 SaveData.PlayerData.SameDayGetADCraftTimes =
@@ -109,7 +110,7 @@ public class GameDontDestroy : MonoBehaviour
     {
         // The quit counter advances only when quitting from UITestScene.
         if (SceneManager.GetActiveScene().name == "UITestScene") SaveData.lastTimeQuitGame++;
-        SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         Debug.Log("OfflineAward::quit Game" + SaveData.ExitMergeSceneTimeStamp);
     }
 
@@ -119,7 +120,7 @@ public class GameDontDestroy : MonoBehaviour
         {
             // The exit time is recorded on focus loss, pause and quit. Grids are saved only on
             // focus loss.
-            SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+            SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
             Debug.Log("OfflineAward::lost focus" + SaveData.ExitMergeSceneTimeStamp);
             MergeAirCraft.GridManager.Instance?.SaveGrids();
         }
@@ -129,7 +130,7 @@ public class GameDontDestroy : MonoBehaviour
     {
         if (pauseStatus == true)
         {
-            SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+            SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
             Debug.Log("OfflineAward::pause Game" + SaveData.ExitMergeSceneTimeStamp);
         }
 

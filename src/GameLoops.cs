@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using MergeAirCraft;
 using Doozy.Engine.Nody.Models;
@@ -80,7 +81,7 @@ public class GameLoops : MonoBehaviour
     private void OnDisable()
     {
         // Exit time is saved so offline earnings can be computed on the next entry.
-        SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        SaveData.ExitMergeSceneTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
     }
 
     private void OnApplicationFocus(bool focusStatus)

@@ -40,11 +40,10 @@ public class HbBeansFlyGenerator : MonoBehaviour
                 // The Rigidbody2D is not simulated; its velocity is only storage for SmoothDamp.
                 Vector3 velocity = hbPool[i].transform.GetComponent<Rigidbody2D>().velocity;
                 hbPool[i].transform.position = Vector3.SmoothDamp(tmpObj.position, target.position, ref velocity, 0.08f);
-                if (Vector2.Distance(tmpObj.transform.position, target.position) < 0.1f)
+                // Only a coin still flying is counted when it lands; hidden coins wait at the target.
+                if (hbPool[i].activeSelf && Vector2.Distance(tmpObj.transform.position, target.position) < 0.1f)
                 {
                     hbPool[i].SetActive(false);
-                    // endCount is never reset, so after the first burst it can keep OnEnd firing
-                    // on later frames.
                     endCount++;
                 }
 
@@ -52,6 +51,7 @@ public class HbBeansFlyGenerator : MonoBehaviour
             if (endCount >= hbPool.Count)
             {
                 OnEnd?.Invoke();
+                endCount = 0;
             }
         }
     }

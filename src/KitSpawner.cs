@@ -757,9 +757,13 @@ public class KitSpawner : MonoBehaviour
 
     private void SpawnFillKits(float yOffset, EnemysKit _kit = null)
     {
-        // An offset of 1 means no fill this time; only offset 0 spawns, at 10% below the top.
+        // An offset of 1 means no fill this time, until the timer runs out again; only offset 0
+        // spawns, at 10% below the top.
         if (yOffset == 1)
+        {
+            fillTimer = Mathf.Clamp(fillSpawnInterval - GetSpawnBuffer(), 0.5f, 100f);
             return;
+        }
 
         var bounds = GameController.Instance.GameBounds;
         Vector2 position = new Vector2(0, bounds.yMax - bounds.height * 0.1f - yOffset * 0.6f * bounds.height);

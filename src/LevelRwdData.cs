@@ -24,8 +24,7 @@ public class LevelRwdData
         }}
 
         /// <summary>
-        /// Returns null when no entry has that level; callers such as CurLevelHasRwd do not check
-        /// for that.
+        /// Returns null when no entry has that level; CurLevelHasRwd then reports no reward.
         /// </summary>
         public LevelRwdItemData GetItemByLevel(int Level)
         {
@@ -34,7 +33,7 @@ public class LevelRwdData
 
         internal bool CurLevelHasRwd()
         {
-            return GetItemByLevel(SaveData.PlayerData.CurPlayerMaxLevel).LvRwdInfoList.Count > 0;
+            return GetItemByLevel(SaveData.PlayerData.CurPlayerMaxLevel)?.LvRwdInfoList.Count > 0;
         }
 
         internal bool ExsitNotGetRwd()

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -187,7 +188,7 @@ public class Mediation : Singleton<Mediation>
         // Stamped before the ad shows. IfShowInterstial measures its cooldown from this value, and
         // ShowRewardVideo stamps it too, so a reward video also restarts the interstitial
         // cooldown.
-        SaveData.WatchedAdTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        SaveData.WatchedAdTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         GetMethodInfo();
 
         if (onInterstitialCompleted != null)
@@ -240,7 +241,7 @@ public class Mediation : Singleton<Mediation>
     {
         EventPush.PushEvent("AD_PlayRewardVideo_Start");
         EventPush.PushEventAdjust("upadu3");
-        SaveData.WatchedAdTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        SaveData.WatchedAdTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         GetMethodInfo();
 
         if (videoCompleted != null)
@@ -507,9 +508,9 @@ public class Mediation : Singleton<Mediation>
         // With no stamp yet, no cooldown applies.
         if (SaveData.WatchedAdTimeStamp != string.Empty)
         {
-            // Parses the string written by DateTime.ToString(); both sides use the current
+            // Parses the string written by DateTime.ToString(); both sides use the invariant
             // culture.
-            TimeSpan timedifference = TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.WatchedAdTimeStamp);
+            TimeSpan timedifference = TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.WatchedAdTimeStamp, CultureInfo.InvariantCulture);
             // Interval is in seconds, falling back to FormulaVariable when the key is absent.
             // Example: with an interval of 30, an ad 20 s ago gives false, 31 s ago gives true,
             // and exactly 30 s still gives false.

@@ -115,6 +115,7 @@ public class PrivilegeItemUI : MonoBehaviour {
         desc.text = string.Format( privilegeEntity.Desc, Mathf.RoundToInt(100 * privilegeEntity.ValueBase));
         Times.text = $"{privilegeEntity.sellTimes}/{privilegeEntity.MaxCount}"; //购买次数显示 销售次数/上限
         icon.sprite = privilegeEntity.icon;
+        icon.color = Color.white;
         // Once the count sold reaches MaxCount, the buy button gives way to the sold-out mark.
         if (privilegeEntity.sellTimes >= privilegeEntity.MaxCount) {
             soldOutStyle();

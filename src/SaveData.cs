@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using DG.Tweening;
 using Keiwando.BigInteger;
 using MergeAirCraft;
@@ -698,7 +699,7 @@ public class SaveData
         // time measured from it is about zero.
         get =>
             PlayerPrefs.GetString(Online_Drop_TimeStamp,
-                TimeValidator.Instance.GetRealTime().ToString());
+                TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture));
         set { PlayerPrefs.SetString(Online_Drop_TimeStamp, value); }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.Events;
 using MergeAirCraft;
 
@@ -82,8 +83,8 @@ public class SignIn : MonoBehaviour
         int yearRecord = -1;
         if (signInTimeStamp != string.Empty)
         {
-            dayRecord = Convert.ToDateTime(signInTimeStamp).DayOfYear;
-            yearRecord = Convert.ToDateTime(signInTimeStamp).Year;
+            dayRecord = Convert.ToDateTime(signInTimeStamp, CultureInfo.InvariantCulture).DayOfYear;
+            yearRecord = Convert.ToDateTime(signInTimeStamp, CultureInfo.InvariantCulture).Year;
         }
         // A new calendar day or a later year counts as a new sign-in day; with no stored stamp
         // both records are -1, so the first check always passes.
@@ -120,7 +121,7 @@ public class SignIn : MonoBehaviour
         int signInId = getNextDay();
 
         // The stamp is stored before the reward so a repeat call the same day sees it as signed.
-        signInTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        signInTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(SaveData_SignInTimeStamp, signInTimeStamp);
         records[signInId].MarkSigned();
         OnSignIn?.Invoke();
@@ -138,7 +139,7 @@ public class SignIn : MonoBehaviour
     {
         todayHasSigned = true;
         int signInId = getNextDay();
-        signInTimeStamp = TimeValidator.Instance.GetRealTime().ToString();
+        signInTimeStamp = TimeValidator.Instance.GetRealTime().ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString(SaveData_SignInTimeStamp, signInTimeStamp);
         records[signInId].MarkSigned();
         OnSignIn?.Invoke();

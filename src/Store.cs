@@ -171,10 +171,9 @@ public class Store : MonoBehaviour
             
             SellType curCraftItemSellType = SellType.Coin;
 
-            // Saved entries are read by the same index as AirCraftSet.data. The saved list must
-            // therefore hold at least as many entries as the table, in the same level order, or
-            // this indexing throws.
-            if (tempSavedData.Count > 0)
+            // Saved entries are read by the same index as AirCraftSet.data, in the same level order;
+            // levels past the end of a shorter saved list start fresh.
+            if (tempSavedData.Count > i)
             {
                 curCraftStoreItemSellTimes = tempSavedData[i].CurItemSellTimes;
                 freeSell = tempSavedData[i].FreeSellTimes;
@@ -475,9 +474,8 @@ public class Store : MonoBehaviour
     }
 
     /// <summary>
-    /// Above max level 5 the start is max - 4. The loop condition maxLevelCanBuy &gt; max - 4 is
-    /// false from the start, so no stepping down happens and the result is max - 4 even when it
-    /// can't be afforded. At max level 5 or lower it steps down from 1, so the result is always 1.
+    /// Above max level 5 the start is max - 4, stepped down to the highest level the coins cover
+    /// (at least 1). At max level 5 or lower the result is always 1.
     /// </summary>
     private int getMaxLevelCanBuy()
     {
@@ -486,7 +484,7 @@ public class Store : MonoBehaviour
         BigInteger currentHandForCoins = SaveData.PlayerData.CoinBigInteger;
         if (SaveData.PlayerData.CurPlayerMaxLevel > 5)
         {
-            while (currentHandForCoins < curLvCoinCost && maxLevelCanBuy > SaveData.PlayerData.CurPlayerMaxLevel - 4)
+            while (currentHandForCoins < curLvCoinCost && maxLevelCanBuy > 1)
             {
                 maxLevelCanBuy--;
                 curLvCoinCost = getCurLevelCost(maxLevelCanBuy);

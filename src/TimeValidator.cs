@@ -190,11 +190,11 @@ public class TimeValidator : MonoBehaviour
 
                 TimeSpan timeDifference = deviceTime - returnTime;
 
-                // Absolute gap, so a clock that is ahead or behind by the same amount gives the
-                // same offset.
-                var offset = Mathf.Abs((float)timeDifference.TotalSeconds);
+                // Signed gap: positive when the device clock is ahead, so GetRealTime corrects
+                // either way.
+                var offset = (float)timeDifference.TotalSeconds;
 
-                if (offset <= cheatingOffset)
+                if (Mathf.Abs(offset) <= cheatingOffset)
                 {
                     Debug.Log(deviceTime);
                     Debug.Log(returnTime);

@@ -1,5 +1,6 @@
 #pragma warning disable 660,661
 
+using System.Globalization;
 using Doozy.Engine.UI;
 using Keiwando.BigInteger;
 using UnityEngine;
@@ -71,7 +72,7 @@ public class UpdateEarn : MonoBehaviour
     /// </summary>
     private static System.TimeSpan GetOfflineSpan(string leaveTimeSpan)
     {
-        System.TimeSpan timeSpan = TimeValidator.Instance.GetRealTime() - System.Convert.ToDateTime(leaveTimeSpan);
+        System.TimeSpan timeSpan = TimeValidator.Instance.GetRealTime() - System.Convert.ToDateTime(leaveTimeSpan, CultureInfo.InvariantCulture);
         
         int times = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.OfflineRwdMaxLength,FormulaVariable.instance.OfflineRwdMaxLength_remoteSetting);
 

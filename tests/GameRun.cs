@@ -9,8 +9,9 @@ using System.Text.Json.Nodes;
 
 public static class GameRun
 {
-    // A fresh save unless prefs names the save file of an earlier run.
-    public static string Run(string commands, string prefs = null)
+    // A fresh save unless prefs names the save file of an earlier run; culture names the device's
+    // region (LANG), e.g. "de_DE.UTF-8".
+    public static string Run(string commands, string prefs = null, string culture = null)
     {
         prefs ??= Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
@@ -21,6 +22,8 @@ public static class GameRun
             WorkingDirectory = AppContext.BaseDirectory,
         };
         info.Environment["GAME_PREFS"] = prefs;
+        if (culture != null)
+            info.Environment["LANG"] = culture;
         using var process = Process.Start(info);
         var error = process.StandardError.ReadToEndAsync();
         // "sleep N" is not the game's: the test waits N real seconds before it types on, as the clock goes on for a player.

@@ -68,6 +68,23 @@ public class Issue09ShopTests
     }
 
     [Fact]
+    public void QuickBuyStepsDownToALevelTheCoinsCover()
+    {
+        string output = GameRun.Run("wait 12;show", Save(new[] { 1, 0, 0 }, "PLAYER_LEVEL", 10, "COIN", "1012"));
+        Assert.Contains(GameRun.Shown(output, "QuickBuy/priceUI"), new[] { "1K", "1.01K" });
+    }
+
+    [Fact]
+    public void ShopOpensWithGemLevelsAtTheTopAndAShortSavedList()
+    {
+        string prefs = Save(new[] { 1, 0, 0 }, "PLAYER_LEVEL", 5, "StoreItemLists", "{\"dataList\":[{\"sellTimes\":5}]}");
+        string output = GameRun.Run("wait 12;tap MainUI.OnclickStore;wait 1;show", prefs);
+        Assert.DoesNotContain("Error", output);
+        Assert.Equal("40.84K", GameRun.Shown(output, "CraftCell0/price"));
+        Assert.Equal("4", GameRun.Shown(output, "CraftCell3/level"));
+    }
+
+    [Fact]
     public void TimedPackageOpensByTapOrByItsTimer()
     {
         string prefs = Save(new[] { 1, 0, 0 }, "PLAYER_LEVEL", 6);

@@ -120,6 +120,28 @@ public class Issue10DailyTests
     }
 
     [Fact]
+    public void SpinSpentFromAFullWheelComesBackAFullPeriodLaterAndPartPeriodsCarryOver()
+    {
+        string prefs = Save("REMANENT_FREE_DRAW_TIMES", 3, "ONLINE_TIME_STAMP", HoursAgo(5));
+        string output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;press ButtonFreeDraw;wait 6;show", prefs);
+        Assert.Equal("Free spins: 2/3", GameRun.Shown(output, "freeTimes"));
+
+        prefs = Save("REMANENT_FREE_DRAW_TIMES", 0, "ONLINE_TIME_STAMP", HoursAgo(2.5));
+        output = GameRun.Run("wait 12;tap MainUI.OnClickDrawLottery;wait 0.2;press ButtonFreeDraw;wait 6;show", prefs);
+        Assert.StartsWith("Next free spin in 01:29:", GameRun.Shown(output, "remanetTimes"));
+    }
+
+    [Fact]
+    public void SignInStampStillReadsAfterTheDeviceRegionChanges()
+    {
+        string prefs = Save();
+        GameRun.Run("wait 12;tap MainUI.OnClick_SignIn;wait 0.2;press Day1;wait 4", prefs, "de_DE.UTF-8");
+        string output = GameRun.Run("wait 12;tap MainUI.OnClick_SignIn;wait 0.2;press Day2;wait 4", prefs, "en_US.UTF-8");
+        Assert.DoesNotContain("Error", output);
+        Assert.Equal("20", GameRun.Pref(prefs, "GEM"));
+    }
+
+    [Fact]
     public void SignInDoublesDayOneOnceThenGivesDayTwoNextDay()
     {
         string prefs = Save();

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace MergeAirCraft
@@ -23,7 +24,7 @@ namespace MergeAirCraft
         /// </summary>
         public void CompensateDrop()
         {
-            // ExitMergeSceneTimeStamp must be parseable by Convert.ToDateTime.
+            // ExitMergeSceneTimeStamp must be parseable by Convert.ToDateTime in the invariant culture.
             var calcLoop = CaculateDropLoops(SaveData.ExitMergeSceneTimeStamp);
 
             for (int i = 0; i < calcLoop; i++)
@@ -43,7 +44,7 @@ namespace MergeAirCraft
                 return 0;
             // One drop per 15 whole seconds away: 100 s gives 6. A clock behind the stamp gives a
             // negative count, and the loop does not run.
-            return (int)(TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(lastTimeExitGame)).TotalSeconds / 15; //离线掉落时间取决于15秒
+            return (int)(TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(lastTimeExitGame, CultureInfo.InvariantCulture)).TotalSeconds / 15; //离线掉落时间取决于15秒
         }
 
         public void Update_DailyDrop(float _t)

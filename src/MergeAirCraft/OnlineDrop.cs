@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace MergeAirCraft
@@ -90,15 +91,15 @@ namespace MergeAirCraft
         private void checkOnlineDrop()
         {
             var timenow = TimeValidator.Instance.GetRealTime();
-            // t is a culture-formatted string, written with ToString and read back with
-            // Convert.ToDateTime. Both must use the same culture.
-            if (Convert.ToDateTime(timenow).Ticks > Convert.ToDateTime(t).Ticks)
+            // t is a string written with ToString and read back with Convert.ToDateTime, both in
+            // the invariant culture.
+            if (Convert.ToDateTime(timenow).Ticks > Convert.ToDateTime(t, CultureInfo.InvariantCulture).Ticks)
             {
                 // Below the threshold t is not advanced, so a package appears as soon as the
                 // threshold is reached.
                 if (SaveData.PlayerData.CurPlayerMaxLevel >= FormulaVariable.instance.OnlineDropThreshold)
                 {
-                    t = TimeValidator.Instance.GetRealTime().AddSeconds(onlineDropInterval).ToString();
+                    t = TimeValidator.Instance.GetRealTime().AddSeconds(onlineDropInterval).ToString(CultureInfo.InvariantCulture);
                     GenPackage();
                     SaveData.GetOnlineDropTimeStamp = t.ToString();
                 }

@@ -71,7 +71,8 @@ namespace FancyScrollView
         public abstract void UpdatePosition(float position);
     }
 
-    // Keeps the scroll position (in items) and the selected item; JumpTo moves both at once.
+    // Keeps the scroll position (in items) and the selected item; JumpTo moves both at once and, as the
+    // package does, refuses an index outside the items.
     public class Scroller : MonoBehaviour
     {
         int totalCount;
@@ -84,7 +85,10 @@ namespace FancyScrollView
 
         public void JumpTo(int index)
         {
-            index = Math.Max(0, Math.Min(index, totalCount - 1));
+            if (index < 0 || index > totalCount - 1)
+            {
+                throw new ArgumentOutOfRangeException(nameof(index));
+            }
             onSelectionChanged?.Invoke(index);
             onValueChanged?.Invoke(index);
         }

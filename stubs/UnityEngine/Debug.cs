@@ -17,6 +17,9 @@ namespace UnityEngine
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
 
+        // The start plays as a release player, not a development build.
+        public static bool isDebugBuild => false;
+
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }
