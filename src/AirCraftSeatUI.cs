@@ -236,7 +236,7 @@ public class AirCraftSeatUI : MonoBehaviour
     private void unLoadSpeedEffect()
     {
         var m_em = earnCoinEffect.emission;
-        m_em.SetBurst(0, new ParticleSystem.Burst(0.0F,  0.0f, 0, 1.2f));
+        m_em.SetBurst(0, new ParticleSystem.Burst(0.0F,  2.0f, 0, 1.2f));
     }
 
     /// <summary>

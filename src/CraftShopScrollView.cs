@@ -39,6 +39,9 @@ public class CraftShopScrollView : FancyScrollView<CraftStoreItem , ShopCraftScr
         Jump2Gem();
         UpdateEarn.Instance.OnEarnChangePerSeconds += this.RefreshUI;
     }
+    void OnDestroy() {
+        UpdateEarn.Instance.OnEarnChangePerSeconds -= this.RefreshUI;
+    }
     /// <summary>
     /// Re-selecting the same index is ignored, so the list is not redrawn and listeners are not
     /// told again.

@@ -27,9 +27,14 @@ public class DayUI : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Subscribes in Start and never unsubscribes, so the handler stays bound to SignIn for
-        // this tile's lifetime.
+        // Subscribes in Start and unsubscribes in OnDestroy, so the handler stays bound to SignIn
+        // for this tile's lifetime.
         SignIn.Instance.OnSignIn += signIn;
+    }
+
+    private void OnDestroy()
+    {
+        SignIn.Instance.OnSignIn -= signIn;
     }
 
 

@@ -82,7 +82,7 @@ public class GetAdHongBaoPopup : MonoBehaviour
             doubleRwdInfoObj.SetActive(true);
             // Cash is truncated to two decimals, not rounded: 1234 beans at beans2Rmb 1000 is
             // 1.234, shown as 1.23.
-            var cash =Math.Truncate(((hbConfig.videovalue+ currentBeansAmount) * 1.0f / XSSdkCallback.beans2Rmb) * 100d) / 100d;
+            var cash =Math.Truncate((hbConfig.videovalue+ currentBeansAmount) * 100d / XSSdkCallback.beans2Rmb) / 100d;
             string str3 = string.Format("{0:0.00}", cash);
             claimText.text = string.Format(str1,hbConfig.doublevalue,str3);
             // This value includes the current balance; the else branch does not.

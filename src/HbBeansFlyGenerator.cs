@@ -40,6 +40,7 @@ public class HbBeansFlyGenerator : MonoBehaviour
                 // The Rigidbody2D is not simulated; its velocity is only storage for SmoothDamp.
                 Vector3 velocity = hbPool[i].transform.GetComponent<Rigidbody2D>().velocity;
                 hbPool[i].transform.position = Vector3.SmoothDamp(tmpObj.position, target.position, ref velocity, 0.08f);
+                hbPool[i].transform.GetComponent<Rigidbody2D>().velocity = velocity;
                 // Only a coin still flying is counted when it lands; hidden coins wait at the target.
                 if (hbPool[i].activeSelf && Vector2.Distance(tmpObj.transform.position, target.position) < 0.1f)
                 {

@@ -62,7 +62,7 @@ public class HbTXUI : MonoBehaviour
         popup.Show(false);
         // The popup is shown before Init fills it with the data from OpenWithDraw.
         popup.GetUIController<WithDrawPopup>().Init(XSSdkCallback.Instance.OpenWithDraw()); //打开提现页面
-        redDot.SetActive(false);
+        refreshRedDot(false);
     }
 
     void refreshRedDot(bool show)

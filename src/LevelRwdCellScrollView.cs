@@ -78,11 +78,15 @@ public class LevelRwdCellScrollView : FancyScrollViewCell<LevelRwdItemData, Hous
 
             Icon.sprite        = itemData.Icon;
 
-            // Only the level 3 cell tags its hole for the tutorial. A reused cell keeps the tag
-            // after it later shows another level.
+            // Only the level 3 cell tags its hole for the tutorial. A reused cell drops the tag
+            // when it later shows another level.
             if (itemData.Lv == 3)
             {
                 hole.tag = "tutorial_LevelRwd_View";
+            }
+            else
+            {
+                hole.tag = "Untagged";
             }
             // Locked cells hide both claim states and darken the craft icon to black at about 78%
             // alpha (200/255).

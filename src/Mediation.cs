@@ -301,19 +301,19 @@ public class Mediation : Singleton<Mediation>
     private void interstitialADClick(string slotID)
     {
         GetMethodInfo();
-        InvokeDelegate(onInterstitialClicked);
+        InvokeDelegate(ref onInterstitialClicked);
     }
 
     private void interstitialLoadFailed(string slotID, string reason)
     {
         GetMethodInfo();
-        InvokeDelegate(onInterstitialLoadFailed);
+        InvokeDelegate(ref onInterstitialLoadFailed);
     }
 
     private void interstitialADPresent(string slotID)
     {
         GetMethodInfo();
-        InvokeDelegate(onInterstitialPresented);
+        InvokeDelegate(ref onInterstitialPresented);
     }
 
     /// <summary>
@@ -346,7 +346,7 @@ public class Mediation : Singleton<Mediation>
         if (onSplashAdClicked != null)
         {
             onSplashAdClicked();
-            Delegate.RemoveAll(onSplashAdClicked, onSplashAdClicked);
+            onSplashAdClicked = (Action)Delegate.RemoveAll(onSplashAdClicked, onSplashAdClicked);
         }
     }
 
@@ -450,7 +450,7 @@ public class Mediation : Singleton<Mediation>
         }
     }
 
-    static void InvokeDelegate(Action action)
+    static void InvokeDelegate(ref Action action)
     {
         if (action != null)
         {

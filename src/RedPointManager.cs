@@ -88,7 +88,13 @@ public class RedPointManager : MonoBehaviour
     }
 
     private void OnDestroy() {
+        DrawLottery.Instance.OnDialChanged -= Refresh;
+        SignIn.Instance.OnSignIn -= Refresh;
+        Store.Instance.OnStoreFreeAdCraftChanged -= Refresh;
+        UpdateEarn.Instance.OnEarnChangePerSeconds -= Refresh;
+        GridManager.Instance.OnGetHigherLevelRefershUI -= Refresh;
         WeaponSystem.Instance.OnSelectWeapon -= Refresh;
+        LevelRwdScrollView.Instance.GetLevelRwd -= Refresh;
     }
     #endregion
 }

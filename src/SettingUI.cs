@@ -106,8 +106,8 @@ public class SettingUI : MonoBehaviour
         } else {
             language = "Chinese";
         }
-        Init();
         Save();
+        Init();
     }
 
     /// <summary>

@@ -87,6 +87,7 @@ public class StoreUI : MonoBehaviour
         {
             item.RefreshPrice();
         }
+        fancyScrollView.RefreshUI();
     }
 
     public void RefreshItemList()

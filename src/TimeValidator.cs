@@ -159,6 +159,7 @@ public class TimeValidator : MonoBehaviour
             if (failed || !string.IsNullOrEmpty(www.error) || www == null)
             {
                 Debug.Log("Failed to connect to " + Servers[i]);
+                www.Dispose();
             }
             else
             {
@@ -181,6 +182,10 @@ public class TimeValidator : MonoBehaviour
                     // A reply that cannot be parsed rethrows, which ends the coroutine before any
                     // queued action runs.
                     throw;
+                }
+                finally
+                {
+                    www.Dispose();
                 }
 
                 returnTime = returnTime.ToUniversalTime();

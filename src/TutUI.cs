@@ -29,7 +29,8 @@ public class TutUI : MonoBehaviour
             return;
         }
 
-        if (Tutorials.IsPassed(CurPopName))
+        // OnClose may have shown it already; a second Show would hide and rebuild it.
+        if (Tutorials.IsPassed(CurPopName) && Tutorials.tutorial != NextTut)
         {
             Tutorials.Instance.Show(NextTut);
         }

@@ -97,6 +97,7 @@ public class UpdateEarn : MonoBehaviour
     public void Unload()
     {
         MergeAirCraft.GridManager.Instance.OnGridChange -= OnChange;
+        BufferManager.Instance.OnBufferChange -= OnChange;
     }
 
     /// <summary>

@@ -207,7 +207,7 @@ public class WithDrawPopup : MonoBehaviour
             txBtnOutline.enabled = false;
         }
         // Truncated to two decimals, as in the bean change handler.
-        var cash = Math.Truncate(((double)currentBeansAmount / (double)XSSdkCallback.beans2Rmb) * 100) / 100;
+        var cash = Math.Truncate((double)currentBeansAmount * 100 / XSSdkCallback.beans2Rmb) / 100;
         string str3= string.Format("{0:0.00}", cash);
         txCash.text = "约：" + str3 + "元";
 
@@ -266,7 +266,7 @@ public class WithDrawPopup : MonoBehaviour
     {
         hbBeansAmount.text = $"{userAmount}";
 
-        var cash = Math.Truncate(((double)userAmount / (double)XSSdkCallback.beans2Rmb) * 100) / 100;
+        var cash = Math.Truncate((double)userAmount * 100 / XSSdkCallback.beans2Rmb) / 100;
         string str3 = string.Format("{0:0.00}", cash);
         txCash.text = "约：" + str3 + "元";
     }

@@ -22,6 +22,7 @@ namespace I2.Loc
                 // Wraps after the last language; an unknown current language starts at 0.
                 index = (index + 1) % languages.Count;
             }
+            LocalizationManager.CurrentLanguage = languages[index];
 
             Invoke("test", 3f);
         }
