@@ -446,7 +446,7 @@ public class Enemy : MonoBehaviour
 
         DropCoin(CoinDropCount);
 
-        Balrog.NiceVibrations.VibrationManager.Haptic(Balrog.NiceVibrations.HapticTypes.LightImpact);
+        MoreMountains.NiceVibrations.MMVibrationManager.Haptic(MoreMountains.NiceVibrations.HapticTypes.LightImpact);
 
         // A queued unused power-up takes precedence over the random drop; only the first is
         // dropped, and it is not removed here.

@@ -17,7 +17,7 @@ namespace UnityStandIn
     public static class SceneBuilder
     {
         private static readonly string[] stubNamespaces =
-            { "UnityEngine", "UnityStandIn", "DG", "Doozy", "Spine", "Coffee", "Balrog", "Keiwando", "FancyScrollView", "I2" };
+            { "UnityEngine", "UnityStandIn", "DG", "Doozy", "Spine", "Coffee", "MoreMountains", "Keiwando", "FancyScrollView", "I2" };
 
         private static JsonObject data;
         private static GameObject park;
