@@ -327,9 +327,9 @@ public class AirPort : Singleton<AirPort>
     }
     #endregion
 
-    internal void DropPackage(int index, Action p, int spId)
+    internal void DropPackage(int index, Action onLanded, int spId)
     {
-        Instantiate(package_prefab, package_prefabParent).Init(index, p,spId);
+        Instantiate(package_prefab, package_prefabParent).Init(index, onLanded,spId);
     }
 
     /// <summary>

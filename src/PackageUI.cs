@@ -20,9 +20,9 @@ public class PackageUI : MonoBehaviour
     [SerializeField] private const float duration = 1.2f;
     /// <summary>
     /// Drops this package from 50 units above the seat at index onto it over 1.2 s, then shakes it.
-    /// Only after that does it invoke p and destroy itself. index must be a valid seat.
+    /// Only after that does it invoke onLanded and destroy itself. index must be a valid seat.
     /// </summary>
-    public void Init(int index, Action p,int spId)
+    public void Init(int index, Action onLanded,int spId)
     {
 
         SetSkin(spId);
@@ -38,7 +38,7 @@ public class PackageUI : MonoBehaviour
         _move.Append(transform.DOShakeScale(0.2f, 1));
         _move.AppendCallback(() =>
         {
-            p.Invoke();
+            onLanded.Invoke();
             Destroy(this.gameObject);
         });
 
