@@ -458,13 +458,13 @@ public class AirPort : Singleton<AirPort>
     /// <summary>
     /// 格子交换请求
     /// </summary>
-    /// <param name="h"></param>
-    /// <param name="s"></param>
-    private void GridChange(int h, int s)
+    /// <param name="handleIndex"></param>
+    /// <param name="targetIndex"></param>
+    private void GridChange(int handleIndex, int targetIndex)
     {
         // The pair is {held index, target index}. GridManager decides whether it becomes a merge
         // or a swap.
-        GridManager.Instance.checkCombineOrSwap = () => { return new int[2] {h, s}; };
+        GridManager.Instance.checkCombineOrSwap = () => { return new int[2] {handleIndex, targetIndex}; };
     }
 
     /// <summary>
