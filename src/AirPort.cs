@@ -383,11 +383,11 @@ public class AirPort : Singleton<AirPort>
         {
             // Each picked action is removed from the list, so no seat is picked twice in one tick.
             int index = UnityEngine.Random.Range(0, flyTextActions.Count);
-            UnityAction tmp = flyTextActions[index];
-            if (tmp != null)
+            UnityAction picked = flyTextActions[index];
+            if (picked != null)
             {
-                genFlyText.Enqueue(() => { tmp(); });
-                flyTextActions.Remove(tmp);
+                genFlyText.Enqueue(() => { picked(); });
+                flyTextActions.Remove(picked);
             }
         }
         flyTextActions.Clear();
