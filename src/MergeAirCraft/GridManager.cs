@@ -82,10 +82,10 @@ namespace MergeAirCraft
             {
                 // Element 0 is the dragged slot and element 1 is the drop target; Check takes them
                 // in that order.
-                int[] selectedAndHandleIndex = checkCombineOrSwap();
+                int[] handleAndSelectedIndex = checkCombineOrSwap();
 
-                int handleIndex = selectedAndHandleIndex[0];
-                int selectedIndex = selectedAndHandleIndex[1];
+                int handleIndex = handleAndSelectedIndex[0];
+                int selectedIndex = handleAndSelectedIndex[1];
 
                 // Cleared before acting, so an exception in Check does not repeat on every frame.
                 checkCombineOrSwap = null;
