@@ -190,12 +190,12 @@ namespace MergeAirCraft
         public int DropBox(Content _content, int spId, bool manullyOpen = false)
         {
             // Returns -1 and drops nothing when the board is full.
-            int grid = -1;
+            int index = -1;
             //放置内容到空位置
             if (Grids.Exists(x => x.IsEmpty))
             {
                 Grid empty = Grids.Find(x => x.IsEmpty);
-                grid = Grids.IndexOf(empty);
+                index = Grids.IndexOf(empty);
 
                 // Set before the animation, so the slot counts as occupied and later drops this
                 // frame pick another slot.
@@ -205,14 +205,14 @@ namespace MergeAirCraft
                 // callback then shows it and saves.
                 empty.HideContent = true;
 
-                Singleton<AirPort>.Instance.DropPackage(grid, () =>
+                Singleton<AirPort>.Instance.DropPackage(index, () =>
                  {
                      empty.HideContent = false;
                      OnGridChange?.Invoke();
                  }, spId);
             }
 
-            return grid;
+            return index;
         }
 
         public bool HasEmptySeat()
