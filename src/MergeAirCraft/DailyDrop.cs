@@ -9,7 +9,7 @@ namespace MergeAirCraft
     {
         public static DailyDrop Instance;
         private static bool enteredGame;
-        private float t = 0, t1 = 0, hbTimer = 0;
+        private float packageTimer = 0, adBoxTimer = 0, hbTimer = 0;
         private void Awake()
         {
             Instance = this;
@@ -51,8 +51,8 @@ namespace MergeAirCraft
         {
             // Each timer resets only when its drop fires. While a condition is false the timer
             // keeps growing, so the drop comes as soon as the condition holds.
-            t += _t;
-            t1 += _t;
+            packageTimer += _t;
+            adBoxTimer += _t;
             hbTimer += _t;
 
             int dailyCraftInterval = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DailyCraftInterval, FormulaVariable.instance.DailyCraftInterval_remoteSetting);
@@ -81,18 +81,18 @@ namespace MergeAirCraft
             }
 
             // Timed package drops start only from highest level 3.
-            if (t > dailyCraftInterval && dailyDropCondition)
+            if (packageTimer > dailyCraftInterval && dailyDropCondition)
             {
-                t = 0;
+                packageTimer = 0;
                 int level = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel; //查找Sheet数据，当前级别的奖励飞机级别
                 int emptyGridIndex = GridManager.Instance.DropBox(new Content { level = level, type = ContentType.Package }, 0, false);
             }
 
             int defaultAdBoxInterval = FormulaVariable.instance.clickedBoxSpawnInterval;
             int spawnInterval = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.ClickOnlyBoxSpawnInterval, defaultAdBoxInterval);
-            if (t1 > spawnInterval && caculateAdBoxDropCondition)
+            if (adBoxTimer > spawnInterval && caculateAdBoxDropCondition)
             {
-                t1 = 0; 
+                adBoxTimer = 0; 
                 int rwdCraftLevel = getAdBoxRwdCraftLevel();
 
                 int emptyGridIndex = GridManager.Instance.DropBox(new Content { level = rwdCraftLevel, type = ContentType.ClickedPackage }, 2, true);
