@@ -142,10 +142,10 @@ namespace MergeAirCraft
             int level = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
             // Gives 0–99, since the int upper bound is exclusive. For example, with a reward level
             // of 5 this returns 7 for 0–9, 6 for 10–39 and 5 otherwise.
-            int num = UnityEngine.Random.Range(0, 100);
-            if (num >= 0 && num < 10)
+            int roll = UnityEngine.Random.Range(0, 100);
+            if (roll >= 0 && roll < 10)
                 claculateLevel = level + 2;
-            else if (num >= 10 && num < 40)
+            else if (roll >= 10 && roll < 40)
                 claculateLevel = level + 1;
             else
                 claculateLevel = level;
