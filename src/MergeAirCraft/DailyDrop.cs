@@ -161,7 +161,7 @@ namespace MergeAirCraft
         /// </summary>
         public void DeliverAdBoxRwd()
         {
-            int tempLevel = Singleton<AirPort>.Instance.GetCurClickedQuestionBoxLevel();
+            int questionBoxLevel = Singleton<AirPort>.Instance.GetCurClickedQuestionBoxLevel();
             for (int i = 0; i < FormulaVariable.instance.RwdBoxAdCraftMulti; i++)
             {
                 // Drops that do not fit are counted and released later by Update_DailyDrop as
@@ -172,7 +172,7 @@ namespace MergeAirCraft
                 }
                 else
                 {
-                    GridManager.Instance.DropBox(new Content { level = tempLevel, type = ContentType.Package }, 0, false);
+                    GridManager.Instance.DropBox(new Content { level = questionBoxLevel, type = ContentType.Package }, 0, false);
                 }
             }
         }
