@@ -15,7 +15,7 @@ namespace MergeAirCraft
         [SerializeField] Transform parent;
         private DropHbUI hbUIObj;
         public static OnlineDrop Instance;
-        private string t;
+        private string nextDropTime;
         private int onlineDropInterval;
         [HideInInspector] public GameObject OnlinePackageInScene;
 
@@ -25,7 +25,7 @@ namespace MergeAirCraft
         }
         public void LoadDrop()
         {
-            t = SaveData.GetOnlineDropTimeStamp;
+            nextDropTime = SaveData.GetOnlineDropTimeStamp;
             onlineDropInterval = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DailyDropInterval, FormulaVariable.instance.DailyDropInterval_remoteSetting);
         }
 
@@ -91,17 +91,17 @@ namespace MergeAirCraft
         private void checkOnlineDrop()
         {
             var timenow = TimeValidator.Instance.GetRealTime();
-            // t is a string written with ToString and read back with Convert.ToDateTime, both in
-            // the invariant culture.
-            if (Convert.ToDateTime(timenow).Ticks > Convert.ToDateTime(t, CultureInfo.InvariantCulture).Ticks)
+            // nextDropTime is a string written with ToString and read back with Convert.ToDateTime,
+            // both in the invariant culture.
+            if (Convert.ToDateTime(timenow).Ticks > Convert.ToDateTime(nextDropTime, CultureInfo.InvariantCulture).Ticks)
             {
-                // Below the threshold t is not advanced, so a package appears as soon as the
-                // threshold is reached.
+                // Below the threshold nextDropTime is not advanced, so a package appears as soon as
+                // the threshold is reached.
                 if (SaveData.PlayerData.CurPlayerMaxLevel >= FormulaVariable.instance.OnlineDropThreshold)
                 {
-                    t = TimeValidator.Instance.GetRealTime().AddSeconds(onlineDropInterval).ToString(CultureInfo.InvariantCulture);
+                    nextDropTime = TimeValidator.Instance.GetRealTime().AddSeconds(onlineDropInterval).ToString(CultureInfo.InvariantCulture);
                     GenPackage();
-                    SaveData.GetOnlineDropTimeStamp = t.ToString();
+                    SaveData.GetOnlineDropTimeStamp = nextDropTime.ToString();
                 }
             }
         }
