@@ -155,9 +155,9 @@ public class Store : MonoBehaviour
         var tempConvert = JsonTool<CraftStoreItem>.DeserializeFromJson(PlayerPrefs.GetString("StoreItemLists", DefaultItemContent));
         if (tempConvert.dataList != null)
         {
-            for (int magicNameI = 0; magicNameI < tempConvert.dataList.Count; magicNameI++)
+            for (int i = 0; i < tempConvert.dataList.Count; i++)
             {
-                tempSavedData.Add(tempConvert.dataList[magicNameI]);
+                tempSavedData.Add(tempConvert.dataList[i]);
             }
         }
 
