@@ -242,16 +242,16 @@ public class Store : MonoBehaviour
     /// </summary>
     public bool IfLevelsUp(int deliverLevel)
     {
-        int RanIndex = UnityEngine.Random.Range(0, 100);
-        bool rate = RanIndex < FreeUpLevelRate;
+        int roll = UnityEngine.Random.Range(0, 100);
+        bool rateCheck = roll < FreeUpLevelRate;
         bool lvRangeCheck = deliverLevel >= SaveData.PlayerData.CurPlayerMaxLevel - 7;
         bool Least4Check = deliverLevel <= SaveData.PlayerData.CurPlayerMaxLevel - 4;
-        bool sameDayCheck = successBuyCount >= 5;
+        bool buyCountCheck = successBuyCount >= 5;
         bool MaxLvCheck = SaveData.PlayerData.CurPlayerMaxLevel > FormulaVariable.instance.AdLevelUpLimit;
         bool FreeLvUpLimitation = SaveData.FreeAdLvUpLimit < RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.SameDayFreeLvUpTimes, FormulaVariable.instance.DailyGetFreeLvUpCraftTimes);
         if (lvRangeCheck
-            && Least4Check && sameDayCheck && MaxLvCheck && FreeLvUpLimitation
-            && rate)
+            && Least4Check && buyCountCheck && MaxLvCheck && FreeLvUpLimitation
+            && rateCheck)
         {
             successBuyCount = 0;
             return true;
