@@ -515,16 +515,16 @@ public class Store : MonoBehaviour
 
     public void DeliverGoods(int _level, PurchaseFrom _from = PurchaseFrom.StoreUI)
     {
-        int latestDropLevel = -1;
+        int latestDropIndex = -1;
         if (_from == PurchaseFrom.StoreUI)
         {
-            latestDropLevel = GridManager.Instance.Place(new Content { level = _level, type = ContentType.AirCraft });
+            latestDropIndex = GridManager.Instance.Place(new Content { level = _level, type = ContentType.AirCraft });
         }
         else
         {
-            latestDropLevel = GridManager.Instance.DropBox(new Content { level = _level, type = ContentType.StorePackage }, 0);
+            latestDropIndex = GridManager.Instance.DropBox(new Content { level = _level, type = ContentType.StorePackage }, 0);
         }
-        LastestDropIndexLvUp = latestDropLevel;
+        LastestDropIndexLvUp = latestDropIndex;
         // Counts deliveries toward the 5-delivery condition in IfLevelsUp. The counter is static
         // and is not saved.
         successBuyCount++;
