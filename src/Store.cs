@@ -649,10 +649,10 @@ public class CraftStoreItem
         }
         return BigInteger.MultiplierBigIntByFloat(baseLvPrice, 1 - SaveData.StoreFish.CurDiscountPercentage);
     }
-    private bool BigIntegerSmallThan0(BigInteger _p)
+    private bool BigIntegerGreaterThan0(BigInteger _p)
     {
-        BigInteger p = new BigInteger(0L);
-        return _p > p;
+        BigInteger zero = new BigInteger(0L);
+        return _p > zero;
     }
 
     public void OnBuySuccess()
