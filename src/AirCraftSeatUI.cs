@@ -129,9 +129,9 @@ public class AirCraftSeatUI : MonoBehaviour
         {
             if (airCraftUI)
             {
-                bool v = GetCraftInSeat().IsPickedUp ;
+                bool pickedUp = GetCraftInSeat().IsPickedUp ;
                 bool openAnima = GetCraftInSeat().IsPlayOpen();
-                if ( !v && !openAnima)
+                if ( !pickedUp && !openAnima)
                 {
                     Destroy(airCraftUI.gameObject);
                     airCraftUI = null;
