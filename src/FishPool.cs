@@ -25,7 +25,7 @@ public class FishPool : MonoBehaviour
     [SerializeField]
     private Transform parent;
 
-    private BigInteger origi = new BigInteger(0);
+    private BigInteger coinValue = new BigInteger(0);
     private float moveTimer;
 
     private bool isTouch = false;
@@ -188,8 +188,8 @@ public class FishPool : MonoBehaviour
             // The value of a tap is the price of the RewardCraftLevel for the player's highest
             // level, scaled by PoolCoinMultipiler.
             int remoteLevel = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
-            origi = AirCraftSet.instance.GetInfo(remoteLevel).OriginalPriceCoin;
-            origi = Keiwando.BigInteger.BigInteger.MultiplierBigIntByFloat(origi,
+            coinValue = AirCraftSet.instance.GetInfo(remoteLevel).OriginalPriceCoin;
+            coinValue = Keiwando.BigInteger.BigInteger.MultiplierBigIntByFloat(coinValue,
                 FormulaVariable.instance.PoolCoinMultipiler);
 
             int count = FishList.Count;
@@ -250,8 +250,8 @@ public class FishPool : MonoBehaviour
 
     public void AddCoin(Vector2 _position)
     {
-        FishUI.Instance.ShowCoin(_position, "+" + Helper.GetNumForUI(origi));
-        // Each coin adds origi as computed at the most recent Show(true).
-        SaveData.PlayerData.CoinBigInteger += origi;
+        FishUI.Instance.ShowCoin(_position, "+" + Helper.GetNumForUI(coinValue));
+        // Each coin adds coinValue as computed at the most recent Show(true).
+        SaveData.PlayerData.CoinBigInteger += coinValue;
     }
 }
