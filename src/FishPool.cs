@@ -187,8 +187,8 @@ public class FishPool : MonoBehaviour
         {
             // The value of a tap is the price of the RewardCraftLevel for the player's highest
             // level, scaled by PoolCoinMultipiler.
-            int remoteLevel = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
-            coinValue = AirCraftSet.instance.GetInfo(remoteLevel).OriginalPriceCoin;
+            int rewardLevel = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
+            coinValue = AirCraftSet.instance.GetInfo(rewardLevel).OriginalPriceCoin;
             coinValue = Keiwando.BigInteger.BigInteger.MultiplierBigIntByFloat(coinValue,
                 FormulaVariable.instance.PoolCoinMultipiler);
 
