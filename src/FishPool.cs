@@ -142,27 +142,27 @@ public class FishPool : MonoBehaviour
         int len = fishArray.Length;
         for (int i = 0; i < len; i++)
         {
-            FishType k = fishArray[i];
-            BenefitFish fish = BenefitFishSet.instance.GetFish(k);
+            FishType fishType = fishArray[i];
+            BenefitFish fish = BenefitFishSet.instance.GetFish(fishType);
             if (!fish.IsLocked())
             {
                 int maxcount = fish.MaxCount;
-                int currentCount = SaveData.GetFishCount(k);
+                int currentCount = SaveData.GetFishCount(fishType);
                 if (currentCount > maxcount)
                 {
                     currentCount = maxcount;
                 }
 
-                genFinsh(k, currentCount);
+                genFinsh(fishType, currentCount);
             }
         }
     }
 
-    void genFinsh(FishType k, int v)
+    void genFinsh(FishType fishType, int count)
     {
-        for (int i = 0; i < v; i++)
+        for (int i = 0; i < count; i++)
         {
-            GameObject fish = Instantiate(BenefitFishSet.instance.GetFish(k).FishPrefab, randomPosition(), Quaternion.identity, parent);
+            GameObject fish = Instantiate(BenefitFishSet.instance.GetFish(fishType).FishPrefab, randomPosition(), Quaternion.identity, parent);
             FishList.Add(fish.GetComponent<Animal>());
         }
     }
@@ -176,9 +176,9 @@ public class FishPool : MonoBehaviour
         return new Vector3(x, y, z);
     }
 
-    public void AddFish(FishType k, int v)
+    public void AddFish(FishType fishType, int count)
     {
-        genFinsh(k, v);
+        genFinsh(fishType, count);
     }
 
     public void Show(bool _show)
