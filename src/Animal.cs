@@ -215,8 +215,8 @@ public class Animal : MonoBehaviour
 
             // Releases 1 to 3 coins per tap if the integer RandomRange excludes its upper bound,
             // capped by what the fish holds, e.g. roll 2 with CoinCount 1 drops 1.
-            int _left = Helper.RandomRange(1, 3);
-            int _count = _left > CoinCount ? CoinCount : _left;
+            int _roll = Helper.RandomRange(1, 3);
+            int _count = _roll > CoinCount ? CoinCount : _roll;
 
             for (int i = 0; i < _count; i++)
             {
