@@ -177,13 +177,13 @@ public class UpdateEarn : MonoBehaviour
             earnOrigi = earnPerSeconds;
         }
         
-        float buffer1 = BufferManager.Instance.GetBuffer(BufferType.Persistent).value + BufferManager.Instance.GetBuffer(BufferType.DoubleTimes).value;//永久性增益或双倍收益
-        float buffer2 = BufferManager.Instance.GetBuffer(BufferType.Accelerate).value;//临时增益或加速
+        float earnBuffer = BufferManager.Instance.GetBuffer(BufferType.Persistent).value + BufferManager.Instance.GetBuffer(BufferType.DoubleTimes).value;//永久性增益或双倍收益
+        float accelerateBuffer = BufferManager.Instance.GetBuffer(BufferType.Accelerate).value;//临时增益或加速
 
-        earnPerSeconds += BigInteger.MultiplierBigIntByFloat(earnPerSeconds, buffer1); 
-        // buffer2 is applied to the amount already raised by buffer1, so the two boosts compound
-        // rather than add.
-        earnPerSeconds += BigInteger.MultiplierBigIntByFloat(earnPerSeconds, buffer2); 
+        earnPerSeconds += BigInteger.MultiplierBigIntByFloat(earnPerSeconds, earnBuffer); 
+        // accelerateBuffer is applied to the amount already raised by earnBuffer, so the two boosts
+        // compound rather than add.
+        earnPerSeconds += BigInteger.MultiplierBigIntByFloat(earnPerSeconds, accelerateBuffer); 
     }
 
     public void UpdateRevenue(float _timeDelta)
