@@ -45,14 +45,14 @@ public class UpdateEarn : MonoBehaviour
             int seconds = (int)timeSpan.TotalSeconds;
             BigInteger OfflineEarn = AccountBackEarning(seconds);
             
-            int offLineTimes = FormulaVariable.instance.OffLineRwdTipsSpan;
+            int offLineTipsMinutes = FormulaVariable.instance.OffLineRwdTipsSpan;
             bool hasOpenOffLinePanel = SaveData.PlayerData.CurPlayerMaxLevel >
                                        FormulaVariable.instance.ShowOfflineRwdPlayerLv;
 
             // A long absence at a high enough level shows the popup with the base amount.
             // Otherwise the store and buffer percentages are added and the coins are credited at
             // once.
-            if (timeSpan.TotalMinutes > new System.TimeSpan(0,offLineTimes,0).TotalMinutes & hasOpenOffLinePanel)
+            if (timeSpan.TotalMinutes > new System.TimeSpan(0,offLineTipsMinutes,0).TotalMinutes & hasOpenOffLinePanel)
             {
                 //打开离线收益弹窗
                 PopUp.PopOutOffLineEarn(OfflineEarn);
@@ -70,15 +70,15 @@ public class UpdateEarn : MonoBehaviour
     /// limit of 8, a 10 h absence counts as 8 h. A clock earlier than the saved time counts as
     /// zero.
     /// </summary>
-    private static System.TimeSpan GetOfflineSpan(string leaveTimeSpan)
+    private static System.TimeSpan GetOfflineSpan(string leaveTimeStamp)
     {
-        System.TimeSpan timeSpan = TimeValidator.Instance.GetRealTime() - System.Convert.ToDateTime(leaveTimeSpan, CultureInfo.InvariantCulture);
+        System.TimeSpan timeSpan = TimeValidator.Instance.GetRealTime() - System.Convert.ToDateTime(leaveTimeStamp, CultureInfo.InvariantCulture);
         
-        int times = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.OfflineRwdMaxLength,FormulaVariable.instance.OfflineRwdMaxLength_remoteSetting);
+        int maxHours = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.OfflineRwdMaxLength,FormulaVariable.instance.OfflineRwdMaxLength_remoteSetting);
 
-        if (timeSpan > new System.TimeSpan(times, 0, 0))
+        if (timeSpan > new System.TimeSpan(maxHours, 0, 0))
         {
-            timeSpan = new System.TimeSpan(times, 0, 0);
+            timeSpan = new System.TimeSpan(maxHours, 0, 0);
         }
         else if (timeSpan < System.TimeSpan.Zero)
         {
