@@ -104,7 +104,7 @@ public class UpdateEarn : MonoBehaviour
     /// Each call uses up the stored boost time, so calling it twice for one absence consumes the
     /// boosts twice.
     /// </summary>
-    public BigInteger AccountBackEarning(int timeSpan)
+    public BigInteger AccountBackEarning(int offlineSeconds)
     {
         BigInteger AccountedEarn = new BigInteger(0);
 
@@ -113,7 +113,7 @@ public class UpdateEarn : MonoBehaviour
             BigInteger originalNumber = new BigInteger(0);
             originalNumber = GetCurOrigiBenefit();
 
-            int tempSeconds = timeSpan;
+            int tempSeconds = offlineSeconds;
 
             int accelerateSeconds = (int) System.Convert.ToDouble(SaveData.Buffer.AccelerateTimeSpan);
             int multipleSeconds = (int) System.Convert.ToDouble(SaveData.Buffer.MuiltiEarningTimeSpan);
