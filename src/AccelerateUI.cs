@@ -58,17 +58,17 @@ public class AccelerateUI : MonoBehaviour
         }
     }
 
-    float t;
+    float redrawTimer;
     /// <summary>
     /// Adds up frame deltas and redraws about once per second, so the text is not rebuilt every
     /// frame.
     /// </summary>
     void UpdateBufferTime(float _t)
     {
-        t += _t;
-        if (t > 1)
+        redrawTimer += _t;
+        if (redrawTimer > 1)
         {
-            t = 0;
+            redrawTimer = 0;
             TimeSpan ts = System.TimeSpan.FromSeconds(BufferManager.Instance.GetBuffer(BufferType.Accelerate).remainingTime);
             string remainTime = ts.ToString(@"hh\:mm\:ss");
             countTime.text = remainTime ;
