@@ -17,7 +17,7 @@ public class CoinGenerator : MonoBehaviour
 
     public Transform[] target;
     private const int CoinNum = 20;
-    private const int DemNum = 10;
+    private const int GemNum = 10;
     public float intervalTime = 0.1f;
     public CoinRwd coinRWDPref;
     public CoinRwd gemRWDPref;
@@ -50,7 +50,7 @@ public class CoinGenerator : MonoBehaviour
         }
         else
         {
-            StartCoroutine(generate(index, DemNum, gemRWDPref));
+            StartCoroutine(generate(index, GemNum, gemRWDPref));
         }
     }
 
