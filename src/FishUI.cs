@@ -33,7 +33,7 @@ public class FishUI : MonoBehaviour {
     /// <summary>
     /// Board toggle state: -1 means closed and 1 means open; multiplying by -1 flips it.
     /// </summary>
-    private int i = -1;
+    private int boardState = -1;
     void Awake() {
         Instance = this;
     }
@@ -68,8 +68,8 @@ public class FishUI : MonoBehaviour {
         }
     }
     public void OnClickBoard() {
-        i *= -1;
-        if (i == 1) {
+        boardState *= -1;
+        if (boardState == 1) {
             infoBoard.SetTrigger(AnimatorHash.open);
         } else {
             infoBoard.SetTrigger(AnimatorHash.close);
@@ -94,7 +94,7 @@ public class FishUI : MonoBehaviour {
     /// Resets to closed so the next click opens the board.
     /// </summary>
     private void OnDisable() {
-        i = -1;
+        boardState = -1;
     }
 
 
