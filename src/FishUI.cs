@@ -110,9 +110,9 @@ public class FishUI : MonoBehaviour {
     }
     public void ShowCoin(Vector2 _position, string _str) {
         GameObject coinPlus = ObjectPoolMgr.Instance.Alloc("CoinPlus", _position, Quaternion.identity);
-        var rect = coinPlus.GetComponent<RectTransform>();
-        rect.parent = transform.GetComponent<RectTransform>();
-        rect.localScale = Vector3.one;
+        var coinRect = coinPlus.GetComponent<RectTransform>();
+        coinRect.parent = transform.GetComponent<RectTransform>();
+        coinRect.localScale = Vector3.one;
         coinPlus.GetComponent<Text>().text = _str;
         coinPlus.GetComponent<Text>().color = new Color(0.9622642f, 0.7846285f, 0f, 1f);
         // The popup rises 200 units and fades out over 1 second, then goes back to the pool.
