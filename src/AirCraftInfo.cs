@@ -105,12 +105,12 @@ public class AirCraftInfo : ScriptableObject
     {
         BigInteger benefit = UpdateEarn.Instance.GetCurOrigiBenefit();
         int timeLength = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.UnLockNewCraftRwdTimeLength, FormulaVariable.instance.NewCraftRwdTimeLength_remoteSetting);
-        BigInteger b2 = benefit * new BigInteger((long)timeLength);
+        BigInteger coinReward = benefit * new BigInteger((long)timeLength);
         // Integer division gives one gem bonus step per 5 levels past showUnlockNewCar; below that
         // the term can go negative.
         int add = FormulaVariable.instance.FirstRwdGetNewCraft + RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.GemUnlockNewCraftAdd, FormulaVariable.instance.GemUnlockNewCraftAdd_remoteSetting) * ((index + 1 - FormulaVariable.instance.showUnlockNewCar) / 5);
         // Gem reward never falls below 1.
         add = add < 1 ? 1 : add;
-        return new Tuple<BigInteger, int>(b2, add);
+        return new Tuple<BigInteger, int>(coinReward, add);
     }
 }
