@@ -8,8 +8,8 @@ public class BubbleUI : MonoBehaviour {
 	/// Position is set after reparenting so the world position is kept, and scale is reset to one
 	/// after the parent change.
 	/// </summary>
-	internal void Initialze(string desc, Transform p, Vector3 position) {
-		transform.SetParent (p);
+	internal void Initialze(string desc, Transform parent, Vector3 position) {
+		transform.SetParent (parent);
 		content.text = desc;
 		transform.position = position;
 		transform.localScale = Vector3.one;
