@@ -30,8 +30,8 @@ public class GetNewCraftUI : MonoBehaviour {
         BigInteger coinNum = info.UnlockBenefit().Item1;
         int gemNum = info.UnlockBenefit().Item2;
 
-        string num = Helper.GetNumForUI(coinNum);
-        popup.Data.SetLabelsTexts(name, num,string.Format("{0}",gemNum), lv, gemStr, coninStr);
+        string coinNumStr = Helper.GetNumForUI(coinNum);
+        popup.Data.SetLabelsTexts(name, coinNumStr,string.Format("{0}",gemNum), lv, gemStr, coninStr);
         // The icon is taken from the player's highest level, not from the craft at index.
         popup.Data.SetImagesSprites(AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).Icon);
 
