@@ -57,9 +57,9 @@ public class OnlineDropUIPrefab : MonoBehaviour
         }
         else
         {
-            string _time = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("info_kongtouqianting"), FormulaVariable.instance.OnlineDropRwdCraftAmount);
+            string _content = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("info_kongtouqianting"), FormulaVariable.instance.OnlineDropRwdCraftAmount);
             PopUp.PopUpDropPackage(I2.Loc.LocalizationManager.GetTermTranslation("info_kuailaikongtouqianting"),
-                _time,
+                _content,
                 PackageType.Crafts);
         }
         if (this.gameObject != null)
