@@ -104,8 +104,8 @@ public class QuickBuyUI : MonoBehaviour {
     /// Also caches the price of the chosen level in curPrice as a side effect.
     /// </summary>
     private int CanBuyLevelNow() {
-        int type = Store.Instance.LevelQuickBuyUI();
-        curPrice = Store.Instance.getCurLevelCost(type);
-        return type;
+        int level = Store.Instance.LevelQuickBuyUI();
+        curPrice = Store.Instance.getCurLevelCost(level);
+        return level;
     }
 }
