@@ -38,16 +38,16 @@ public class LevelRwdData
 
         internal bool ExsitNotGetRwd()
         {
-            bool r = false;
+            bool exists = false;
             for (int i = 0, count = Data.Length; i < count; i++)
             {
                 if (Data[i].NotGet())
                 {
-                    r = true;
+                    exists = true;
                     break;
                 }
             }
-            return r;
+            return exists;
         }
 
         /// <summary>
