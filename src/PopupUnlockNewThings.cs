@@ -9,9 +9,9 @@ public class PopupUnlockNewThings : MonoBehaviour {
 		// One entry is added per reward. Earlier entries are not cleared, so calling this twice on
 		// the same popup shows duplicates.
 		for (int i = 0; i < data.LvRwdInfoList.Count; i++) {
-			var c = Instantiate (m_prefab, parent);
-			c.gameObject.SetActive (true);
-			c.Initialize (data.LvRwdInfoList[i]);
+			var contentUI = Instantiate (m_prefab, parent);
+			contentUI.gameObject.SetActive (true);
+			contentUI.Initialize (data.LvRwdInfoList[i]);
 		}
     }
  }
