@@ -55,9 +55,9 @@ public class LevelRwdCellScrollView : FancyScrollViewCell<LevelRwdItemData, Hous
         {
         }
 
-        void SelectCell(int obj)
+        void SelectCell(int index)
         {
-            Debug.Log("SelectCell   " + obj);
+            Debug.Log("SelectCell   " + index);
         }
 
         /// <summary>
