@@ -59,11 +59,11 @@ namespace MergeAirCraft
             bool dailyDropCondition = SaveData.PlayerData.CurPlayerMaxLevel >= 3;
             bool caculateAdBoxDropCondition = ifDropAdBox();
             bool cacluateHbDrop = ifCanDropHb();
-            int distoryDropHbInterval = GartaLioCallback.Instance.getFloatRewardCD();
+            int dropHbInterval = GartaLioCallback.Instance.getFloatRewardCD();
 
             // The timer resets even when the config disables the envelope, so the next attempt
             // waits a full interval.
-            if (hbTimer > distoryDropHbInterval && cacluateHbDrop)
+            if (hbTimer > dropHbInterval && cacluateHbDrop)
             {
                 hbTimer = 0;
                 bool enableHb = false;
