@@ -44,7 +44,7 @@ namespace MergeAirCraft
                 return 0;
             // One drop per 15 whole seconds away: 100 s gives 6. A clock behind the stamp gives a
             // negative count, and the loop does not run.
-            return (int)(TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(lastTimeExitGame, CultureInfo.InvariantCulture)).TotalSeconds / 15; //离线掉落时间取决于15秒
+            return (int)(TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(lastTimeExitGame, CultureInfo.InvariantCulture)).TotalSeconds / SaveData.GiveCraftTimeInterval; //离线掉落时间取决于15秒
         }
 
         public void Update_DailyDrop(float _t)
@@ -56,7 +56,7 @@ namespace MergeAirCraft
             hbTimer += _t;
 
             int dailyCraftInterval = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DailyCraftInterval, FormulaVariable.instance.DailyCraftInterval_remoteSetting);
-            bool dailyDropCondition = SaveData.PlayerData.CurPlayerMaxLevel >= 3;
+            bool dailyDropCondition = SaveData.PlayerData.CurPlayerMaxLevel >= SaveData.GiveCraftLevelThreshold;
             bool caculateAdBoxDropCondition = ifDropAdBox();
             bool cacluateHbDrop = ifCanDropHb();
             int dropHbInterval = GartaLioCallback.Instance.getFloatRewardCD();
