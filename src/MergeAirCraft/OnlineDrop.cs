@@ -39,7 +39,7 @@ namespace MergeAirCraft
             {
                 case PackageType.IncreaseEarn:
                     // Adds a 60-second DoubleTimes buffer instead of dropping aircraft.
-                    BufferManager.Instance.AddBuffer(BufferType.DoubleTimes, 0, new TimeSpan(0, 0, 60).TotalSeconds);
+                    BufferManager.Instance.AddBuffer(BufferType.DoubleTimes, 0, new TimeSpan(0, 0, SaveData.FiveTimesEarningInterval).TotalSeconds);
                     break;
                 default:
                     int level = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel; //查找Sheet数据，当前级别的奖励飞机级别
