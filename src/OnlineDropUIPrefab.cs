@@ -75,7 +75,7 @@ public class OnlineDropUIPrefab : MonoBehaviour
     private void OnDestroy()
     {
         var _now = TimeValidator.Instance.GetRealTime();
-        _now = _now.AddSeconds(60);
+        _now = _now.AddSeconds(SaveData.OnlineDropIntervalTime);
         SaveData.OnLineGetDropTimeStamp = _now.ToString();
     }
 }
