@@ -44,7 +44,7 @@ public class DrawLottery : MonoBehaviour
     {
         // While below the cap, one free spin is added each time the recovery period passes since
         // the stored stamp. The period is in hours, from remote settings with a local default.
-        if(remanentFreeDraw>=3 || SaveData.DrawLotteryTimeStamp==string.Empty)
+        if(remanentFreeDraw>=freeDrawLotteryLimit || SaveData.DrawLotteryTimeStamp==string.Empty)
             return;
 
         var i = FormulaVariable.instance.DialRecoverT;
@@ -66,8 +66,8 @@ public class DrawLottery : MonoBehaviour
     private void Init()
     {
         // Defaults to the full 3 spins when nothing is saved.
-        remanentFreeDraw = PlayerPrefs.GetInt(remanentFreeDrawTimes, 3);
-        if (remanentFreeDraw<3)
+        remanentFreeDraw = PlayerPrefs.GetInt(remanentFreeDrawTimes, freeDrawLotteryLimit);
+        if (remanentFreeDraw<freeDrawLotteryLimit)
         {
             // Credits spins earned while the game was closed.
             CheckGetDrawTime();
