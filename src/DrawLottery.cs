@@ -47,9 +47,9 @@ public class DrawLottery : MonoBehaviour
         if(remanentFreeDraw>=freeDrawLotteryLimit || SaveData.DrawLotteryTimeStamp==string.Empty)
             return;
 
-        var i = FormulaVariable.instance.DialRecoverT;
-        var remoteI = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, i);
-        TimeSpan t = Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture).AddHours((remoteI)) - TimeValidator.Instance.GetRealTime();
+        var defaultRecoverHours = FormulaVariable.instance.DialRecoverT;
+        var recoverHours = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, defaultRecoverHours);
+        TimeSpan t = Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture).AddHours((recoverHours)) - TimeValidator.Instance.GetRealTime();
         if (t.TotalSeconds > 0)
         {
             // Remaining wait shown by DrawLotteryUI. Colons must be escaped in a custom TimeSpan
@@ -94,21 +94,21 @@ public class DrawLottery : MonoBehaviour
     {
         if (SaveData.DrawLotteryTimeStamp == string.Empty)
             return;
-        var i = FormulaVariable.instance.DialRecoverT;
-        var remoteI = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, i);
-        var c = Mathf.FloorToInt((float)((TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture)).TotalHours / remoteI));
-        if (c > 0)
+        var defaultRecoverHours = FormulaVariable.instance.DialRecoverT;
+        var recoverHours = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.DialRecover, defaultRecoverHours);
+        var periods = Mathf.FloorToInt((float)((TimeValidator.Instance.GetRealTime() - Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture)).TotalHours / recoverHours));
+        if (periods > 0)
         {
-            increaseFreeDraw(c);
+            increaseFreeDraw(periods);
             // The stamp moves on by the whole periods credited, keeping the part of a period run.
-            SaveData.DrawLotteryTimeStamp=Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture).AddHours(c * remoteI).ToString(CultureInfo.InvariantCulture);
+            SaveData.DrawLotteryTimeStamp=Convert.ToDateTime(SaveData.DrawLotteryTimeStamp, CultureInfo.InvariantCulture).AddHours(periods * recoverHours).ToString(CultureInfo.InvariantCulture);
         }
     }
     
-    private void increaseFreeDraw(int t)
+    private void increaseFreeDraw(int count)
     {
         // Clamped to the cap before saving. 2 + 5 stores 3.
-        remanentFreeDraw += t;
+        remanentFreeDraw += count;
         if (remanentFreeDraw > freeDrawLotteryLimit)
         {
             remanentFreeDraw = freeDrawLotteryLimit;
@@ -209,9 +209,9 @@ public class DrawLottery : MonoBehaviour
 
     void _4CraftCurLevel()
     {
-        Action ac = () =>
+        Action deliver = () =>
         {
-            var engineType = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
+            var craftLevel = AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
             for (int i = 0; i < FormulaVariable.instance.OnlineDropRwdCraftAmount; i++)
             {
                 // Each craft needs an empty grid seat. When the grid is full, the drop is counted
@@ -222,41 +222,41 @@ public class DrawLottery : MonoBehaviour
                 }
                 else
                 {
-                    MergeAirCraft.GridManager.Instance.DropBox(new MergeAirCraft.Content() {level = engineType,type = MergeAirCraft.ContentType.Package},0,false);
+                    MergeAirCraft.GridManager.Instance.DropBox(new MergeAirCraft.Content() {level = craftLevel,type = MergeAirCraft.ContentType.Package},0,false);
                 }
             }
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[5],string.Format(I2.Loc.LocalizationManager.GetTranslation("info_kongtouqianting"), FormulaVariable.instance.OnlineDropRwdCraftAmount),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[5],string.Format(I2.Loc.LocalizationManager.GetTranslation("info_kongtouqianting"), FormulaVariable.instance.OnlineDropRwdCraftAmount),deliver);
     }
 
     void _150SecondsAccelerate()
     {
-        Action ac = () =>
+        Action deliver = () =>
         {
             BufferManager.Instance.AddBuffer(BufferType.Accelerate, 0,new TimeSpan(0,0,150).TotalSeconds);
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[4],I2.Loc.LocalizationManager.GetTranslation("info_jiasu"),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[4],I2.Loc.LocalizationManager.GetTranslation("info_jiasu"),deliver);
     }
 
     void _5TimesEarn60Seconds()
     {
-        Action ac = () =>
+        Action deliver = () =>
         {
             BufferManager.Instance.AddBuffer(BufferType.DoubleTimes, 0,new TimeSpan(0,0,60).TotalSeconds);
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[3],I2.Loc.LocalizationManager.GetTranslation("info_5beishouyi"),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[3],I2.Loc.LocalizationManager.GetTranslation("info_5beishouyi"),deliver);
     }
 
     void _20Gem()
     {
-        Action ac = () =>
+        Action deliver = () =>
         {
             PopUp.PopOutGetRwd(0, 1, () =>
             {
                 SaveData.PlayerData.GEMS += 20;
             });
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[2],I2.Loc.LocalizationManager.GetTranslation("lable_20zuanshi"),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[2],I2.Loc.LocalizationManager.GetTranslation("lable_20zuanshi"),deliver);
     }
 
     void _4HourEarn()
@@ -266,14 +266,14 @@ public class DrawLottery : MonoBehaviour
         // delivered.
         var seconds = new Keiwando.BigInteger.BigInteger( Convert.ToInt32(timeSpan.TotalSeconds));
         var coinRwd = (seconds * UpdateEarn.Instance.GetCurOrigiBenefit());
-        Action ac = () =>
+        Action deliver = () =>
         {
             PopUp.PopOutGetRwd(1, 0, () =>
             {
                 SaveData.PlayerData.CoinBigInteger += coinRwd;
             });
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[1],I2.Loc.LocalizationManager.GetTranslation("lable_zhuanpan4xiaoshishouyi"),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[1],I2.Loc.LocalizationManager.GetTranslation("lable_zhuanpan4xiaoshishouyi"),deliver);
         
     }
 
@@ -282,14 +282,14 @@ public class DrawLottery : MonoBehaviour
         var timeSpan = new TimeSpan(5, 0, 0);
         var seconds = new Keiwando.BigInteger.BigInteger(Convert.ToInt32(timeSpan.TotalSeconds));
         var coinRwd = (seconds * UpdateEarn.Instance.GetCurOrigiBenefit());
-        Action ac = () =>
+        Action deliver = () =>
         {
             PopUp.PopOutGetRwd(1, 0, () =>
             {
                 SaveData.PlayerData.CoinBigInteger += coinRwd;
             });
         };
-        PopUp.PopUpCongraRwd(DialRwdIcons[0],I2.Loc.LocalizationManager.GetTranslation("lable_zhuanpanyitianshouyi"),ac);
+        PopUp.PopUpCongraRwd(DialRwdIcons[0],I2.Loc.LocalizationManager.GetTranslation("lable_zhuanpanyitianshouyi"),deliver);
     }
 
     /// <summary>
