@@ -12,7 +12,7 @@ public class DialUI : MonoBehaviour
     public int turns;
     public int index;
     DrawLottery drawLottery;
-    private readonly float several = 6f;
+    private readonly float segmentCount = 6f;
     public float duration = 3f;
     private AudioSource rollingAudio;
     public Action OnDeliverRwd;
@@ -27,7 +27,7 @@ public class DialUI : MonoBehaviour
         drawLottery.OnDrawLotteryEnd += StartDraw;
     }
 
-    private void StartDraw(string tmp="",int index=0)
+    private void StartDraw(string content="",int index=0)
     {
         lightAnimation.Play();
         rollingAudio.Play();
@@ -36,7 +36,7 @@ public class DialUI : MonoBehaviour
         backBtn.interactable = false;
         // Six equal segments of 60 degrees. Index 2 with 5 turns targets -120 - 1800 = -1920
         // degrees.
-        float unitdegree = 360 / several;
+        float unitdegree = 360 / segmentCount;
         float degreeOffset = -index * unitdegree;
         Vector3 offsetDegree = new Vector3(0, 0, (degreeOffset-turns*360));
         transform.DOLocalRotate(offsetDegree, duration, RotateMode.FastBeyond360).SetEase(Ease.OutExpo).OnComplete(() =>

@@ -50,7 +50,7 @@ public class DrawLotteryUI : MonoBehaviour
             drawLottery.GetRemanetTimeUI());
     }
 
-    private void Init(string t="",int index=0)
+    private void Init(string content="",int index=0)
     {
         if (drawLottery.CanFreeDraw())
         {
