@@ -9,8 +9,7 @@ public class Exchange2CoinUI : MonoBehaviour {
 	 void Start(){
 		// The label is computed when the popup starts, but the payout is computed again when the
 		// animation ends, so a change in income in between changes the credited amount.
-		var s=string.Format("{0}",Helper.GetNumForUI(curBenefitsAd()));
-		pop_up.Data.SetLabelsTexts (s);
+		pop_up.Data.SetLabelsTexts (string.Format("{0}",Helper.GetNumForUI(curBenefitsAd())));
 		pop_up.Data.SetButtonsCallbacks( delegate() {
 			EventPush.PushEvent ("AD_Add_Coin");
 			if (Mediation.IsRewardVideoVisible()) {

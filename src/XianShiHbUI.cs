@@ -18,8 +18,7 @@ public class XianShiHbUI : MonoBehaviour
             TimeSpan span = TimeSpan.FromSeconds(XSSdkCallback.Instance.GetHbCountDownTime());
             // The mm:ss format drops hours, so a wait of an hour or more shows only the minutes
             // and seconds part.
-            string str = span.ToString(@"mm\:ss");
-            timer.text = str;
+            timer.text = span.ToString(@"mm\:ss");
         }
         else
         {
