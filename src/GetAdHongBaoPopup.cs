@@ -50,8 +50,8 @@ public class GetAdHongBaoPopup : MonoBehaviour
     {
         hbConfig = _hc;
         // The label texts are read as format templates, so Init must run once per popup instance.
-        var str1 = claimText.text;
-        var str2 = adClaimText.text;
+        var claimFormat = claimText.text;
+        var adClaimFormat = adClaimText.text;
         int currentBeansAmount = XSSdkCallback.Instance.getBeansAmount();
         // Types other than 1 to 3 leave the three panels in their previous state.
         switch (type)
@@ -83,8 +83,8 @@ public class GetAdHongBaoPopup : MonoBehaviour
             // Cash is truncated to two decimals, not rounded: 1234 beans at beans2Rmb 1000 is
             // 1.234, shown as 1.23.
             var cash =Math.Truncate((hbConfig.videovalue+ currentBeansAmount) * 100d / XSSdkCallback.beans2Rmb) / 100d;
-            string str3 = string.Format("{0:0.00}", cash);
-            claimText.text = string.Format(str1,hbConfig.doublevalue,str3);
+            string cashText = string.Format("{0:0.00}", cash);
+            claimText.text = string.Format(claimFormat,hbConfig.doublevalue,cashText);
             // This value includes the current balance; the else branch does not.
             adGetHbBeansValue = $"{hbConfig.videovalue + currentBeansAmount}";
         }
@@ -95,7 +95,7 @@ public class GetAdHongBaoPopup : MonoBehaviour
             claimText.text = "";
         }
 
-        adClaimText.text = string.Format(str2, hbConfig.videovalue);
+        adClaimText.text = string.Format(adClaimFormat, hbConfig.videovalue);
         adClaimText_1.text = adClaimText.text;
 
         onClose = onClosePopup;

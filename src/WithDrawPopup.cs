@@ -208,8 +208,8 @@ public class WithDrawPopup : MonoBehaviour
         }
         // Truncated to two decimals, as in the bean change handler.
         var cash = Math.Truncate((double)currentBeansAmount * 100 / XSSdkCallback.beans2Rmb) / 100;
-        string str3= string.Format("{0:0.00}", cash);
-        txCash.text = "约：" + str3 + "元";
+        string cashText= string.Format("{0:0.00}", cash);
+        txCash.text = "约：" + cashText + "元";
 
         hbBeansAmount.text = $"{currentBeansAmount}";
 
@@ -267,8 +267,8 @@ public class WithDrawPopup : MonoBehaviour
         hbBeansAmount.text = $"{userAmount}";
 
         var cash = Math.Truncate((double)userAmount * 100 / XSSdkCallback.beans2Rmb) / 100;
-        string str3 = string.Format("{0:0.00}", cash);
-        txCash.text = "约：" + str3 + "元";
+        string cashText = string.Format("{0:0.00}", cash);
+        txCash.text = "约：" + cashText + "元";
     }
 
     void bindWxSuccess()
