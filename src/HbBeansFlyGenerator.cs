@@ -35,14 +35,14 @@ public class HbBeansFlyGenerator : MonoBehaviour
         {
             for (int i = 0; i < hbPool.Count; i++)
             {
-                var tmpObj = hbPool[i].transform;
+                var coin = hbPool[i].transform;
 
                 // The Rigidbody2D is not simulated; its velocity is only storage for SmoothDamp.
                 Vector3 velocity = hbPool[i].transform.GetComponent<Rigidbody2D>().velocity;
-                hbPool[i].transform.position = Vector3.SmoothDamp(tmpObj.position, target.position, ref velocity, 0.08f);
+                hbPool[i].transform.position = Vector3.SmoothDamp(coin.position, target.position, ref velocity, 0.08f);
                 hbPool[i].transform.GetComponent<Rigidbody2D>().velocity = velocity;
                 // Only a coin still flying is counted when it lands; hidden coins wait at the target.
-                if (hbPool[i].activeSelf && Vector2.Distance(tmpObj.transform.position, target.position) < 0.1f)
+                if (hbPool[i].activeSelf && Vector2.Distance(coin.transform.position, target.position) < 0.1f)
                 {
                     hbPool[i].SetActive(false);
                     endCount++;
@@ -103,9 +103,9 @@ public class HbBeansFlyGenerator : MonoBehaviour
         {
             // Coins appear one every 0.1 s, so a burst takes about 1 s to spawn.
             yield return new WaitForSeconds(0.1f);
-            GameObject tmpObj = getHbObject();
-            tmpObj.transform.position = hbPrefab.transform.position;
-            tmpObj.SetActive(true);
+            GameObject coin = getHbObject();
+            coin.transform.position = hbPrefab.transform.position;
+            coin.SetActive(true);
             amount--;
         }
         yield return 0;
