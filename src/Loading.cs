@@ -18,13 +18,13 @@ public class Loading : MonoBehaviour
     void Start()
     {
         Debuger.EnableLog = true;
-        var CS = this.GetComponent<CanvasScaler>();
+        var scaler = this.GetComponent<CanvasScaler>();
         // Screens taller than 16:9 match height, others match width. For example 1080x2340 gives a
         // ratio of about 2.17, which is above 1.78, so height is used.
         if ((float)Screen.height / Screen.width > (16f / 9f))
-            CS.matchWidthOrHeight = 1f;
+            scaler.matchWidthOrHeight = 1f;
         else
-            CS.matchWidthOrHeight = 0f;
+            scaler.matchWidthOrHeight = 0f;
         Debug.Log(next2Load);
         StartCoroutine(LoadScenes());
         // An empty saved language means first launch. Any device language containing "Chinese" is
@@ -64,7 +64,7 @@ public class Loading : MonoBehaviour
             while (nDisPlayProgress < progress)
             {
                 nDisPlayProgress += 0.5f;
-                slider.value = (float)nDisPlayProgress / 100;
+                slider.value = nDisPlayProgress / 100;
                 progressText.text = string.Format("{0}%", nDisPlayProgress);
                 yield return new WaitForEndOfFrame();
             }
@@ -78,7 +78,7 @@ public class Loading : MonoBehaviour
         while (nDisPlayProgress < progress)
         {
             nDisPlayProgress += 1f;
-            slider.value = (float)nDisPlayProgress / 100;
+            slider.value = nDisPlayProgress / 100;
             progressText.text = string.Format("{0}%", nDisPlayProgress);
             yield return new WaitForEndOfFrame();
         }
