@@ -18,11 +18,11 @@ public static class MyExtension
             textValue = 0;
         }
 
-        int newValue2 = textValue;
+        int shownValue = textValue;
         // Each update writes the rounded-down intermediate value; OnComplete writes the exact
         // target before calling onComplete.
-        DG.Tweening.DOTween.To(() => newValue2, (x) => newValue2 = x, newValue, duration)
-            .OnUpdate(() => { text.text = string.Format("{0}", newValue2); })
+        DG.Tweening.DOTween.To(() => shownValue, (x) => shownValue = x, newValue, duration)
+            .OnUpdate(() => { text.text = string.Format("{0}", shownValue); })
             .OnComplete(() => { text.text = string.Format("{0}", newValue); onComplete?.Invoke(); });
     }
 }
