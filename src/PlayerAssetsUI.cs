@@ -69,21 +69,21 @@ public class PlayerAssetsUI : Singleton<PlayerAssetsUI>
     /// reward level). Example: reward level 3, next level 5, crafts at 3 and 4 give (1 + 2) / 4 =
     /// 0.75. An empty grid gives 0.
     /// </summary>
-    public void GetPlayerLevelPercent(out float C)
+    public void GetPlayerLevelPercent(out float percent)
     {
         int tarLv = PlayerData.CurPlayerMaxLevel + 1;
         int curLv = GetCurRwdCraftLV();
-        int[] curG = GetCrafsLevelOnAirPort();
+        int[] craftLevels = GetCrafsLevelOnAirPort();
         float numerator = 0;
         float denominator;
-        for (int i = 0; i < curG.Length; i++)
+        for (int i = 0; i < craftLevels.Length; i++)
         {
-            numerator += (float)(Mathf.Pow(2, curG[i] - curLv));
+            numerator += Mathf.Pow(2, craftLevels[i] - curLv);
         }
-        denominator = (float)(Mathf.Pow(2, tarLv - curLv));
+        denominator = Mathf.Pow(2, tarLv - curLv);
         Debug.LogFormat("<color=red>denominator   {0}</color>", denominator);
         Debug.LogFormat("<color=red>numerator   {0}</color>", numerator);
-        C = numerator / denominator;
+        percent = numerator / denominator;
     }
 
 
@@ -92,8 +92,7 @@ public class PlayerAssetsUI : Singleton<PlayerAssetsUI>
         List<int> levels = new List<int>();
         foreach (MergeAirCraft.Grid g in GridManager.Instance.Grids)
         {
-            int number = g.ContentLevel;
-            levels.Add(number);
+            levels.Add(g.ContentLevel);
         }
         return levels.ToArray();
     }
@@ -101,8 +100,7 @@ public class PlayerAssetsUI : Singleton<PlayerAssetsUI>
 
     public int GetCurRwdCraftLV()
     {
-        int res =  AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;     
-        return res;
+        return AirCraftSet.instance.GetInfo(SaveData.PlayerData.CurPlayerMaxLevel).RewardCraftLevel;
     }
 
     public void OnClickPlayerLevel()
