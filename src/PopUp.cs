@@ -34,19 +34,19 @@ public class PopUp:MonoBehaviour {
         // anchors the prefab defines.
         var tips = Instantiate (Resources.Load<PopUpTipsUI> ("PopUp/Tips"));
         tips.transform.SetParent (UICanvas.GetUICanvas("AirCraft").transform);
-        var r = tips.GetComponent<RectTransform> ();
-        r.localScale = Vector3.one;
-        r.offsetMin = Vector2.zero;
-        r.offsetMax = Vector2.zero;
+        var rect = tips.GetComponent<RectTransform> ();
+        rect.localScale = Vector3.one;
+        rect.offsetMin = Vector2.zero;
+        rect.offsetMax = Vector2.zero;
 
         tips.setMessage (message);
     }
 
 
     internal static GameObject ShowBubble(string desc, Transform parent, Vector3 position) {
-        var c = Instantiate(Resources.Load("PopUp/Bubble")) as GameObject;
-        c.GetComponent<BubbleUI> ().Initialze (desc, parent, position);
-        return c;
+        var bubble = Instantiate(Resources.Load("PopUp/Bubble")) as GameObject;
+        bubble.GetComponent<BubbleUI> ().Initialze (desc, parent, position);
+        return bubble;
     }
 
     /// <summary>
@@ -91,9 +91,9 @@ public class PopUp:MonoBehaviour {
     /// <summary>
     /// info must hold at least two entries, the first two labels of the popup; fewer throws.
     /// </summary>
-    internal static void PopOutGetFish(SkeletonDataAsset _d, params string []info) {
+    internal static void PopOutGetFish(SkeletonDataAsset _skeletonData, params string []info) {
         var pop = UIPopup.GetPopup ("NewFish");
-        pop.GetComponentInChildren<SkeletonGraphic>(true).skeletonDataAsset = _d;
+        pop.GetComponentInChildren<SkeletonGraphic>(true).skeletonDataAsset = _skeletonData;
         pop.Data.SetLabelsTexts (info[0], info[1]);
         pop.Show ();
     }
