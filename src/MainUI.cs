@@ -501,13 +501,13 @@ public class MainUI : MonoBehaviour
         curPlayingLevel.text = string.Format(LocalizationManager.GetTermTranslation("label_diNguan"), SaveData.PlayerData.CurPlayingLevel);
     }
 
-    internal void EnquePopUnlock(int v)
+    internal void EnquePopUnlock(int index)
     {
         unLockPopUps.Enqueue(() =>
         {
             // The level reward popup is attached to the new craft popup's show start, so both open
             // together when this level has a reward.
-            PopUp.PopUpNewCraft(v).ShowBehavior.OnStart.Action = (a) =>
+            PopUp.PopUpNewCraft(index).ShowBehavior.OnStart.Action = (a) =>
             {
                 if(LevelRwdData.Instance.CurLevelHasRwd())
                 {
