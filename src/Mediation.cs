@@ -514,8 +514,8 @@ public class Mediation : Singleton<Mediation>
             // Interval is in seconds, falling back to FormulaVariable when the key is absent.
             // Example: with an interval of 30, an ad 20 s ago gives false, 31 s ago gives true,
             // and exactly 30 s still gives false.
-            int remotesetINT = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.InterstitialADInterval, FormulaVariable.instance.InterstitialADInterval_remoteSetting);
-            if (timedifference > new TimeSpan(0, 0, remotesetINT))
+            int intervalSeconds = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.InterstitialADInterval, FormulaVariable.instance.InterstitialADInterval_remoteSetting);
+            if (timedifference > new TimeSpan(0, 0, intervalSeconds))
             {
                 ifshow = true;
             }
