@@ -9,14 +9,14 @@ public class ScreenAdapter : MonoBehaviour {
 
     private float orthographicSize = 9.6f;
     void Awake() {
-        var origin = GetComponent<Camera>().orthographicSize;
-        var size = Camera.main.aspect;
+        var size = GetComponent<Camera>().orthographicSize;
+        var aspect = Camera.main.aspect;
         // Visible width is 2 * size * aspect. For example, size 9.6 at aspect 0.5 gives 9.6, which
         // is below 10.8, so size becomes 10.8 / 1.0 = 10.8.
-        if (origin* 2 * size< designWidth) {
-            origin = designWidth / (2 * size);
+        if (size* 2 * aspect< designWidth) {
+            size = designWidth / (2 * aspect);
         }
-        GetComponent<Camera>().orthographicSize= origin;
+        GetComponent<Camera>().orthographicSize= size;
     }
 
 }
