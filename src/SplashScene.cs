@@ -15,7 +15,7 @@ public class SplashScene : MonoBehaviour
 
     IEnumerator loadScene()
     {
-        float t = 0;
+        float elapsed = 0;
         bool sceneShow = false;
 
         myFirstScene = SceneManager.LoadSceneAsync("StartScene");
@@ -25,10 +25,10 @@ public class SplashScene : MonoBehaviour
         while (!sceneShow)
         {
             yield return 0;
-            t = t + Time.deltaTime;
+            elapsed = elapsed + Time.deltaTime;
             // Progress stops at 0.9 while activation is held, so this means loading finished,
             // after at least two seconds.
-            if (t > 2f && myFirstScene.progress >= 0.9f)
+            if (elapsed > 2f && myFirstScene.progress >= 0.9f)
             {
 
                 myFirstScene.allowSceneActivation = true;
