@@ -167,12 +167,12 @@ public class TimeValidator : MonoBehaviour
 
                 // Unix epoch in local time, so adding the server's milliseconds gives a local
                 // DateTime that is turned back to UTC below.
-                DateTime dateTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+                DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
 
                 try
                 {
-                    string val = JsonMapper.ToObject(www.text)["data"]["t"].ToString();
-                    returnTime = dateTime.AddMilliseconds(Convert.ToDouble(val));
+                    string millis = JsonMapper.ToObject(www.text)["data"]["t"].ToString();
+                    returnTime = epoch.AddMilliseconds(Convert.ToDouble(millis));
                 }
                 catch (Exception e)
                 {
