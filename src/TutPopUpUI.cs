@@ -17,7 +17,7 @@ public class TutPopUpUI : MonoBehaviour
         // For the first 3 s, clicking outside does not hide the popup, so OnClosed does not end
         // the tutorial.
         Invoke("_3SecCanClose", 3f);
-        t_countDown = 3f;
+        t_countDown = CountDownT;
         t.text = string.Format(LocalizationManager.GetTermTranslation("tut_countDownTime"), t_countDown);//倒数
         StartCoroutine(countDown());
     }
