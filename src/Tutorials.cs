@@ -105,9 +105,9 @@ public class Tutorials {
         hideCurrentTutPop();
     }
 
-    private void setCurrentTutPop(UIPopup _t)
+    private void setCurrentTutPop(UIPopup _popup)
     {
-        this.lastestTut = _t;
+        this.lastestTut = _popup;
     }
 
     private void hideCurrentTutPop()
