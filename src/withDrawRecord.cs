@@ -8,9 +8,9 @@ public class withDrawRecord
 {
     private JsonData Data;
 
-    public withDrawRecord(JsonData _d)
+    public withDrawRecord(JsonData _data)
     {
-        Data = _d;
+        Data = _data;
     }
 
     public string code
@@ -41,9 +41,9 @@ public class withDrawRecord
     {
         private JsonData Data;
 
-        public Item(JsonData _d)
+        public Item(JsonData _data)
         {
-            Data = _d;
+            Data = _data;
         }
 
         public int id
