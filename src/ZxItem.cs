@@ -17,9 +17,9 @@ public class ZxItem : MonoBehaviour
 
     private WithDrawPopup controller = default;
     private WithDrawConfig.Item item = default;
-    public void Init(WithDrawPopup ctr, WithDrawConfig.Item _item, WithDrawConfig.Item curItem)
+    public void Init(WithDrawPopup _controller, WithDrawConfig.Item _item, WithDrawConfig.Item curItem)
     {
-        controller = ctr;
+        controller = _controller;
         item = _item;
         amount.text = _item.balance + "元";
         // Defaults to id 1 when no current tier is given, matching WithDrawItem.
