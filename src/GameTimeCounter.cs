@@ -42,9 +42,9 @@ public class GameTimeCounter : MonoBehaviour
         if (SaveData.PlayerData.SameDayGetADCraftTimes > 0)
         {
             _3minutesTurnAdGet += Time.deltaTime;
-            int remote = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.Turn2AdCraft,
+            int interval = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.Turn2AdCraft,
                 FormulaVariable.instance.Turn2AdCraft_remoteSetting);
-            if (_3minutesTurnAdGet >= remote)
+            if (_3minutesTurnAdGet >= interval)
             {
                 _3minutesTurnAdGet = 0;
                 AddEvent("store_turn2_ad_craft");
