@@ -276,10 +276,10 @@ public class MainUI : MonoBehaviour
     public void SetCurUsingCraftUI(int index)
     {
         HouseEntry.sprite = AirCraftSet.instance.data[index].Icon;
-        string _tips = LocalizationManager.GetTermTranslation(AirCraftSet.instance.data[index].Name);
+        string _name = LocalizationManager.GetTermTranslation(AirCraftSet.instance.data[index].Name);
         // The level suffix is added after translation, so the translated term itself must not
         // contain format placeholders.
-        currentUseName.text = string.Format(_tips + "  <color=#FFA874>Lv.{0}</color>", AirCraftSet.instance.data[index].Level);
+        currentUseName.text = string.Format(_name + "  <color=#FFA874>Lv.{0}</color>", AirCraftSet.instance.data[index].Level);
         SaveData.PlayerData.CurUsingAirCraftIndex = index;
         setAttributesText();
         showLvUpArrow(true);
