@@ -52,7 +52,7 @@ public class AimEnemy : Enemy
         // the dash follows the last aim.
         if(idleTime < stayTime*0.3f)
         {
-            direction = ((Vector2)PlayerController.Instance.position - position).normalized;
+            direction = (PlayerController.Instance.position - position).normalized;
             // Starts 0.1 along the ray so the cast does not begin inside the enemy; a miss leaves
             // a zero normal and distance.
             RaycastHit2D hit = Physics2D.Raycast(position + direction * 0.1f, direction, 1000f, wallMask);

@@ -107,7 +107,7 @@ public class GameController : MonoBehaviour
         {
             // From level 11 difficulty climbs one step every ten levels, starting at 5: level 11
             // gives 5, level 21 gives 6, and level 51 and above stay at 9.
-            int t = (((int)((level - 1) / 10) + 4)>= 10 ? 9 : (int)((level - 1) / 10) + 4);
+            int t = ((((level - 1) / 10) + 4)>= 10 ? 9 : ((level - 1) / 10) + 4);
             currentDifficulty = ((ObsKitDifficulty)t);
         }
 

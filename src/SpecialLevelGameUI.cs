@@ -22,7 +22,7 @@ public class SpecialLevelGameUI : MonoBehaviour
 
         for (int i = 0; i < index1_waveCount; i++)
         {
-            WaveIcon _wave = Instantiate(waveIcon, transform) as WaveIcon;
+            WaveIcon _wave = Instantiate(waveIcon, transform);
             _wave.SetWave(i);
             waves.Add(_wave);
         }
