@@ -58,7 +58,7 @@ public class KitSpawner : MonoBehaviour
     /// Resets the timers and patch counter, then picks the level type. Every fifth level is a boss
     /// level with no normal patches. A level ending in 3 or 8 is a big-wave level.
     /// </summary>
-    public void SetGame(ObsKitDifficulty okd, int level)
+    public void SetGame(ObsKitDifficulty difficulty, int level)
     {
         levelNum = level;
 
@@ -68,7 +68,7 @@ public class KitSpawner : MonoBehaviour
         fillTimer = 3;
         waveIndex = 0;
         currentPatch = 0;
-        currentDifficulty = okd;
+        currentDifficulty = difficulty;
         patchCount = FormulaVariable.instance.GetWaveAmountFromLevel(level);
         if (level % 5 == 0)
         {
@@ -393,11 +393,11 @@ public class KitSpawner : MonoBehaviour
             UIPopup.GetPopup("NextWaveWarning").Show();
 
             specialWaveData = KitController.Instance.SelectWave(selectedLevel, waveIndex);
-            var okd = specialWaveData.kitData;
+            var kits = specialWaveData.kitData;
             // Rebuilds each kit's layout, because kit assets share their enemyList at runtime.
-            for (int i = 0; i < okd.Count; i++)
+            for (int i = 0; i < kits.Count; i++)
             {
-                okd[i].Init();
+                kits[i].Init();
             }
 
             spawnInterval = specialWaveData.spawnInterval;
@@ -562,9 +562,9 @@ public class KitSpawner : MonoBehaviour
         var space = 0.5f;
         for (int i = 0; i < selectedPoints.Count; i++)
         {
-            EnemysKit okd = _kit;
-            if (okd == null)
-                okd = KitController.Instance.SelectAroundKitToSpawn(spawnRandom);
+            EnemysKit kit = _kit;
+            if (kit == null)
+                kit = KitController.Instance.SelectAroundKitToSpawn(spawnRandom);
 
             var point = (int)selectedPoints[i];
             Vector2 position = Vector2.zero;
@@ -583,7 +583,7 @@ public class KitSpawner : MonoBehaviour
                 position.x = bounds.xMax - bounds.width / 2f;
                 position.y = bounds.yMax - space;
             }
-            Spawn(position, rotate, okd, SpawnType.Around);
+            Spawn(position, rotate, kit, SpawnType.Around);
         }
         // Later levels shorten the interval, but it never drops below 0.5 seconds.
         aroundTimer = Mathf.Clamp(aroundSpawnInterval - GetSpawnBuffer(), 0.5f, 100f);
@@ -608,9 +608,9 @@ public class KitSpawner : MonoBehaviour
         var space = 0.5f;
         for (int i = 0; i < selectedPoints.Count; i++)
         {
-            EnemysKit okd = _kit;
-            if (okd == null)
-                okd = KitController.Instance.SelectAroundKitToSpawn(spawnRandom);
+            EnemysKit kit = _kit;
+            if (kit == null)
+                kit = KitController.Instance.SelectAroundKitToSpawn(spawnRandom);
 
             var point = (int)selectedPoints[i];
 
@@ -645,7 +645,7 @@ public class KitSpawner : MonoBehaviour
                 position.x = bounds.xMax - space;
                 position.y = bounds.yMax - bounds.height * 0.7f - space;
             }
-            Spawn(position, angle, okd, SpawnType.Around);
+            Spawn(position, angle, kit, SpawnType.Around);
         }
         aroundTimer = Mathf.Clamp(aroundSpawnInterval - GetSpawnBuffer(), 0.5f, 100f);
     }
@@ -656,11 +656,11 @@ public class KitSpawner : MonoBehaviour
         Vector2 position = PlayerController.Instance.position;
         var angle = (float)spawnRandom.Next(0, 360);
 
-        EnemysKit okd = _kit;
-        if (okd == null)
-            okd = KitController.Instance.SelectFillKitToSpawn(spawnRandom);
+        EnemysKit kit = _kit;
+        if (kit == null)
+            kit = KitController.Instance.SelectFillKitToSpawn(spawnRandom);
 
-        Spawn(position, angle, okd, SpawnType.Fill);
+        Spawn(position, angle, kit, SpawnType.Fill);
         fillTimer = Mathf.Clamp(fillSpawnInterval - GetSpawnBuffer(), 0.5f, 100f);
     }
 
@@ -678,9 +678,9 @@ public class KitSpawner : MonoBehaviour
 
         var bounds = GameController.Instance.GameBounds;
 
-        EnemysKit okd = _kit;
-        if (okd == null)
-            okd = KitController.Instance.SelectAroundKitToSpawn(spawnRandom);
+        EnemysKit kit = _kit;
+        if (kit == null)
+            kit = KitController.Instance.SelectAroundKitToSpawn(spawnRandom);
 
         for (int i = 0; i < selectedPoints.Count; i++)
         {
@@ -691,39 +691,39 @@ public class KitSpawner : MonoBehaviour
             {
                 // Insetting by boundsR keeps the whole formation inside the field. Rows sit at 0%,
                 // 30% and 60% of the height down from the top.
-                position.x = bounds.xMin + okd.boundsR;
-                position.y = bounds.yMax - okd.boundsR;
+                position.x = bounds.xMin + kit.boundsR;
+                position.y = bounds.yMax - kit.boundsR;
             }
             else if (point == 1)
             {
-                position.x = bounds.xMin + okd.boundsR;
-                position.y = bounds.yMax - bounds.height * 0.3f - okd.boundsR;
+                position.x = bounds.xMin + kit.boundsR;
+                position.y = bounds.yMax - bounds.height * 0.3f - kit.boundsR;
             }
             else if (point == 2)
             {
-                position.x = bounds.xMin + okd.boundsR;
-                position.y = bounds.yMax - bounds.height * 0.6f - okd.boundsR;
+                position.x = bounds.xMin + kit.boundsR;
+                position.y = bounds.yMax - bounds.height * 0.6f - kit.boundsR;
             }
             else if (point == 3)
             {
-                position.x = bounds.xMax - okd.boundsR;
-                position.y = bounds.yMax - okd.boundsR;
+                position.x = bounds.xMax - kit.boundsR;
+                position.y = bounds.yMax - kit.boundsR;
             }
             else if (point == 4)
             {
-                position.x = bounds.xMax - okd.boundsR;
-                position.y = bounds.yMax - bounds.height * 0.3f - okd.boundsR;
+                position.x = bounds.xMax - kit.boundsR;
+                position.y = bounds.yMax - bounds.height * 0.3f - kit.boundsR;
             }
             else if (point == 5)
             {
-                position.x = bounds.xMax - okd.boundsR;
-                position.y = bounds.yMax - bounds.height * 0.6f - okd.boundsR;
+                position.x = bounds.xMax - kit.boundsR;
+                position.y = bounds.yMax - bounds.height * 0.6f - kit.boundsR;
             }
 
             // Around formations are turned to face the player's current position.
             float rotate = Helper.AngleFromDir(PlayerController.Instance.position - position);
 
-            Spawn(position, rotate, okd, SpawnType.Around);
+            Spawn(position, rotate, kit, SpawnType.Around);
         }
         aroundTimer = Mathf.Clamp(aroundSpawnInterval - GetSpawnBuffer(), 0.5f, 100f);
     }
@@ -734,11 +734,11 @@ public class KitSpawner : MonoBehaviour
         Vector2 position = new Vector2(0, bounds.yMax - bounds.height * 0.5f);
         var angle = (float)spawnRandom.Next(0, 360);
 
-        EnemysKit okd = _kit;
-        if (okd == null)
-            okd = KitController.Instance.SelectKitToSpawn(spawnRandom);
+        EnemysKit kit = _kit;
+        if (kit == null)
+            kit = KitController.Instance.SelectKitToSpawn(spawnRandom);
 
-        Spawn(position, angle, okd, SpawnType.Center);
+        Spawn(position, angle, kit, SpawnType.Center);
         // In classical mode after level 5, about 1.5% of center spawns also drop a coin formation.
         if (Helper.RandomRange(0f, 100f) < 1.5f
             && SaveData.PlayerData.CurPlayingLevel > 5
@@ -769,11 +769,11 @@ public class KitSpawner : MonoBehaviour
         Vector2 position = new Vector2(0, bounds.yMax - bounds.height * 0.1f - yOffset * 0.6f * bounds.height);
         var angle = (float)spawnRandom.Next(0, 360);
 
-        EnemysKit okd = _kit;
-        if (okd == null)
-            okd = KitController.Instance.SelectFillKitToSpawn(spawnRandom);
+        EnemysKit kit = _kit;
+        if (kit == null)
+            kit = KitController.Instance.SelectFillKitToSpawn(spawnRandom);
 
-        Spawn(position, angle, okd, SpawnType.Fill);
+        Spawn(position, angle, kit, SpawnType.Fill);
         fillTimer = Mathf.Clamp(fillSpawnInterval - GetSpawnBuffer(), 0.5f, 100f);
     }
 
@@ -787,9 +787,9 @@ public class KitSpawner : MonoBehaviour
             // Challenge bosses are chosen by wave index rather than by level.
             index = waveIndex;
         }
-        EnemysKit okd = KitController.Instance.SelectBossToSpawn(index, spawnRandom);
+        EnemysKit kit = KitController.Instance.SelectBossToSpawn(index, spawnRandom);
 
-        Spawn(position, angle, okd, SpawnType.Boss);
+        Spawn(position, angle, kit, SpawnType.Boss);
     }
 
     private void SpawnBigWave()
@@ -807,8 +807,8 @@ public class KitSpawner : MonoBehaviour
         var position = PlayerController.Instance.position + Helper.InsideUnitCircle() * 3f;
         var angle = (float)spawnRandom.Next(0, 360);
 
-        EnemysKit okd = KitController.Instance.SelectBossKitToSpawn(spawnRandom);
-        Spawn(position, angle, okd, SpawnType.BossKit);
+        EnemysKit kit = KitController.Instance.SelectBossKitToSpawn(spawnRandom);
+        Spawn(position, angle, kit, SpawnType.BossKit);
         bossKitsTimer = 0;
     }
 
