@@ -745,8 +745,8 @@ public class KitSpawner : MonoBehaviour
             && GameDontDestroy.instance.CurrentMode == GameMode.Normal)
         {
             angle = (float)spawnRandom.Next(0, 360);
-            var _co = KitController.Instance.coinEnemyKit;
-            Spawn(position, angle, _co, SpawnType.Center);
+            var coinKit = KitController.Instance.coinEnemyKit;
+            Spawn(position, angle, coinKit, SpawnType.Center);
         }
 
         // Progress is the fraction of center patches spawned so far.
@@ -924,11 +924,11 @@ public class KitSpawner : MonoBehaviour
         }, _animName);
     }
 
-    private void SpawnRequestedEnemy(string s, EnemyUnit unit, Vector2 position, float angle, int _index)
+    private void SpawnRequestedEnemy(string prefabStr, EnemyUnit unit, Vector2 position, float angle, int _index)
     {
         Vector2 pos = unit.positon + position;
         float eulerAngle = unit.rotate;
-        GameObject go = EnemyController.Instance.AddEnemy(s, new Vector3(pos.x, pos.y, 0), Quaternion.AngleAxis(eulerAngle, Vector3.forward));
+        GameObject go = EnemyController.Instance.AddEnemy(prefabStr, new Vector3(pos.x, pos.y, 0), Quaternion.AngleAxis(eulerAngle, Vector3.forward));
 
         go.transform.SetParent(EnemyController.Instance.transform);
         go.transform.position = pos;
@@ -939,9 +939,9 @@ public class KitSpawner : MonoBehaviour
         // the warning position.
         go.transform.RotateAround(position, Vector3.back, angle);
 
-        // Spawned enemies start with a move speed of 0.
-        var moveSpeed = 0;
-        enemy.Init((Vector2)go.transform.position, eulerAngle + angle, moveSpeed);
+        // Spawned enemies start with a spawn time of 0.
+        var spawnTime = 0;
+        enemy.Init((Vector2)go.transform.position, eulerAngle + angle, spawnTime);
     }
 
     private int levelNum;
