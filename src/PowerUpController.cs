@@ -40,8 +40,8 @@ public class PowerUpController : MonoBehaviour {
             return;
         }
         // Upper bound is exclusive, giving an index from 0 to Count - 1.
-        int rd = Helper.RandomRange(0, appearPowerups.Count);
-        GameObject powerUp = ObjectPoolMgr.Instance.Alloc(appearPowerups[rd].prefab, p, Quaternion.identity, EnemyController.Instance.transform);
+        int index = Helper.RandomRange(0, appearPowerups.Count);
+        GameObject powerUp = ObjectPoolMgr.Instance.Alloc(appearPowerups[index].prefab, p, Quaternion.identity, EnemyController.Instance.transform);
 
         PowerUp po = powerUp.GetComponent<PowerUp>();
         po.Init(p, 0.06f);
@@ -83,13 +83,13 @@ public class PowerUpController : MonoBehaviour {
         {
             if (!activePowerUps[i].UpdatePowerUp(dt))
             {
-                KillEnemy(activePowerUps[i], i);
+                KillPowerUp(activePowerUps[i], i);
                 i--;
                 j--;
             }
         }
     }
-    public void KillEnemy(PowerUp _powerUp, int _listIndex)
+    public void KillPowerUp(PowerUp _powerUp, int _listIndex)
     {
         ObjectPoolMgr.Instance.Recycle(_powerUp.gameObject);
         activePowerUps.RemoveAt(_listIndex);
