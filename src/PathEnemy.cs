@@ -66,10 +66,10 @@ public class PathEnemy : Enemy
     }
 
     /// <summary>
-    /// Quadratic Bézier with three control points despite the name; for t=0.5 the result is 0.25·p0
+    /// Quadratic Bézier with three control points; for t=0.5 the result is 0.25·p0
     /// + 0.5·p1 + 0.25·p2.
     /// </summary>
-    Vector2 CalculateCubicBezierPoint(float t, Vector2 p0, Vector2 p1, Vector2 p2)
+    Vector2 CalculateQuadraticBezierPoint(float t, Vector2 p0, Vector2 p1, Vector2 p2)
     {
         float u = 1 - t;
         float uu = u * u;
