@@ -106,8 +106,8 @@ public class AdGetExtraWeapon
         var applied = curAppliedWeapon();
 
         var except = AirCraftSet.instance.allWeapons.Except(applied);
-        var count = random.Next(0, except.Count());
-        return except.ElementAt(count);
+        var index = random.Next(0, except.Count());
+        return except.ElementAt(index);
     }
 
     private IEnumerable<WeaponInfo> curAppliedWeapon()
