@@ -21,9 +21,9 @@ public class GameChallengePassUI : MonoBehaviour
     {
         // The index is read from Context rather than a parameter, so it must be set before this
         // screen is shown; it is used to index specialLevels.
-        int passBosslevelIndex = Context.curPlayingChallengeLevel;
+        int levelIndex = Context.curPlayingChallengeLevel;
         //上报通过特殊关卡
-        EventPush.PushEventWithLabel("Challenge_Success", KitController.Instance.specialLevels[passBosslevelIndex].levelName);
+        EventPush.PushEventWithLabel("Challenge_Success", KitController.Instance.specialLevels[levelIndex].levelName);
 
 
         // The AudioSource is fetched lazily on the first Show and reused when the panel is shown
@@ -31,7 +31,7 @@ public class GameChallengePassUI : MonoBehaviour
         if (audioSource == null) { audioSource = GetComponent<AudioSource>(); }
         audioSource.Play();
 
-        waveText.text = KitController.Instance.specialLevels[passBosslevelIndex].levelName;
+        waveText.text = KitController.Instance.specialLevels[levelIndex].levelName;
         int gemReward = RemoteSettingHandler.GetRemoteSettingINT(RemoteSettingHandler.SpecialLevelGemRwd, FormulaVariable.instance.speicalLevelPassGemRwd);
         // The base gem reward is granted as soon as the screen opens, before any button is
         // pressed, so both the back and the ad paths start from it already paid.
