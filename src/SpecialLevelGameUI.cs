@@ -18,9 +18,9 @@ public class SpecialLevelGameUI : MonoBehaviour
         // The level is looked up through SpecialLevelsIndex and CurSpecialLevel, which is a
         // separate path from the Context index GameUI uses.
         int index = GameDontDestroy.instance.SpecialLevelsIndex[SaveData.PlayerData.CurSpecialLevel];
-        int index1_waveCount = KitController.Instance.specialLevels[index].levelWaves.Count;
+        int waveCount = KitController.Instance.specialLevels[index].levelWaves.Count;
 
-        for (int i = 0; i < index1_waveCount; i++)
+        for (int i = 0; i < waveCount; i++)
         {
             WaveIcon _wave = Instantiate(waveIcon, transform);
             _wave.SetWave(i);
