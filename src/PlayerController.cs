@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviour // 玩家 火箭
 
     Vector2 preTouch = Vector2.zero;
     Vector2 currentTouch = Vector2.zero;
-    Vector2 sp;
+    Vector2 moveVelocity;
 
     float godTime;//复活后无敌持续时间
 
@@ -365,7 +365,7 @@ public class PlayerController : MonoBehaviour // 玩家 火箭
                 // jump the craft.
                 posOff.x = Mathf.Clamp(posOff.x, -40, 40);
                 posOff.y = Mathf.Clamp(posOff.y, -40, 40);
-                moveDirection = Vector2.SmoothDamp(moveDirection, posOff, ref sp, 0.05f);
+                moveDirection = Vector2.SmoothDamp(moveDirection, posOff, ref moveVelocity, 0.05f);
 
                 headDirection = moveDirection;
                 preTouch = currentTouch;
