@@ -31,11 +31,11 @@ public class LineMoveSplitEnemy : LineMoveEnemy
         {
             // Each child gets a random heading and a 0.05 s spawn dash outward from the parent's
             // position.
-            float dir = KitSpawner.Instance.RandomFromTo(0, 360);
-            GameObject go = EnemyController.Instance.AddEnemy(splitEnemy, position, Quaternion.AngleAxis(dir, Vector3.forward));
+            float angle = KitSpawner.Instance.RandomFromTo(0, 360);
+            GameObject go = EnemyController.Instance.AddEnemy(splitEnemy, position, Quaternion.AngleAxis(angle, Vector3.forward));
 
             go.transform.SetParent(EnemyController.Instance.transform);
-            go.GetComponent<Enemy>().Init(position, dir, 0.05f);
+            go.GetComponent<Enemy>().Init(position, angle, 0.05f);
         }
     }
 }
