@@ -122,19 +122,19 @@ public class ShootEnemy : FollowEnemy
     IEnumerator DelayCreate()
     {
         // The start direction is random; later offsets grow cumulatively.
-        float value = KitSpawner.Instance.RandomFromTo(0, 7) * 45;
+        float angle = KitSpawner.Instance.RandomFromTo(0, 7) * 45;
         for (int i = 0; i < shootCount; ++i)
         {
             // Offsets add up: with start 0 the angles are 0, 45, 135, 270 for i = 0..3, not evenly
             // spaced.
-            value += i * 45;
-            var dir = Helper.DirFromAngle(value);
+            angle += i * 45;
+            var dir = Helper.DirFromAngle(angle);
             var pos = position + dir * 2;
             if (GameController.Instance.GameBounds.Contains(pos))
             {
-                var obj = EnemyController.Instance.AddEnemy(shootType, pos, Quaternion.AngleAxis(value, Vector3.forward));
+                var obj = EnemyController.Instance.AddEnemy(shootType, pos, Quaternion.AngleAxis(angle, Vector3.forward));
                 obj.transform.SetParent(EnemyController.Instance.transform);
-                obj.GetComponent<Enemy>().Init(pos, value, shootDinstance);
+                obj.GetComponent<Enemy>().Init(pos, angle, shootDinstance);
             }
             // Spawns are spaced 0.1 s apart; the coroutine stops if this object is disabled.
             yield return new WaitForSeconds(0.1f);
