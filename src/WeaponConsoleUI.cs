@@ -223,8 +223,8 @@ public class WeaponConsoleUI : MonoBehaviour
         if (info)
         {
             weaponDesc.text = info.showDesc;
-            string curLang = I2.Loc.LocalizationManager.GetTermTranslation("label_unlockAtLv");
-            unlockAt_Lv.text = string.Format(curLang, info.UnlockLevel);
+            string format = I2.Loc.LocalizationManager.GetTermTranslation("label_unlockAtLv");
+            unlockAt_Lv.text = string.Format(format, info.UnlockLevel);
         }
         lockedInfoText.SetActive(!WeaponSystem.Instance.IfUnlocked(info));
     }
