@@ -100,15 +100,15 @@ public class GameController : MonoBehaviour
         {
             // Levels 1 to 10 step difficulty up every two levels: level 1 gives 0, level 4 gives
             // 1, level 10 gives 4. The cap at 9 is never reached in this branch.
-            int t = ((level - 1 )/ 2) >= 10 ? 9 : ((level - 1) / 2);
-            currentDifficulty = (ObsKitDifficulty)t;
+            int difficulty = ((level - 1 )/ 2) >= 10 ? 9 : ((level - 1) / 2);
+            currentDifficulty = (ObsKitDifficulty)difficulty;
         }
         else
         {
             // From level 11 difficulty climbs one step every ten levels, starting at 5: level 11
             // gives 5, level 21 gives 6, and level 51 and above stay at 9.
-            int t = ((((level - 1) / 10) + 4)>= 10 ? 9 : ((level - 1) / 10) + 4);
-            currentDifficulty = ((ObsKitDifficulty)t);
+            int difficulty = ((((level - 1) / 10) + 4)>= 10 ? 9 : ((level - 1) / 10) + 4);
+            currentDifficulty = ((ObsKitDifficulty)difficulty);
         }
 
         healthMultiplier = FormulaVariable.instance.GetHealthMultiplier(level);
