@@ -242,7 +242,7 @@ public class DrawLottery : MonoBehaviour
     {
         Action deliver = () =>
         {
-            BufferManager.Instance.AddBuffer(BufferType.DoubleTimes, 0,new TimeSpan(0,0,60).TotalSeconds);
+            BufferManager.Instance.AddBuffer(BufferType.DoubleTimes, 0,new TimeSpan(0,0,SaveData.FiveTimesEarningInterval).TotalSeconds);
         };
         PopUp.PopUpCongraRwd(DialRwdIcons[3],I2.Loc.LocalizationManager.GetTranslation("info_5beishouyi"),deliver);
     }
